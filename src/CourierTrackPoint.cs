@@ -1,0 +1,114 @@
+using System;
+
+namespace BelvaNex
+{
+    /// <summary>
+    /// Every field is marked NonSerialized, so binary serialization of this class carries no point
+    /// data; SerializeTrack writes the fields itself.
+    /// </summary>
+    [Serializable]
+	public class CourierTrackPoint
+	{
+        [NonSerialized]
+        private readonly double _latitude;
+        [NonSerialized]
+        private readonly double _longitude;
+        [NonSerialized]
+		private readonly long _unixTime;
+        [NonSerialized]
+		private readonly float _accuracy;
+        /// <summary>
+        /// Not readonly because the track assigns the sequence number after construction.
+        /// </summary>
+        [NonSerialized]
+		private long _index;
+        [NonSerialized]
+        private readonly double _speed;
+        [NonSerialized]
+        private readonly int _battery;
+        [NonSerialized]
+        private readonly int _networkSignal;
+        
+        public CourierTrackPoint(double latitude, double longitude, long unixTime, float accuracy, double speed, int battery, int networkSignal)
+		{
+			_latitude = latitude;
+			_longitude = longitude;
+			_unixTime = unixTime;
+			_accuracy = accuracy;
+		    _speed = speed;
+		    _battery = battery;
+		    _networkSignal = networkSignal;
+		}
+		
+		public double Latitude
+		{
+			get
+			{
+				return _latitude;
+			}
+		}
+		
+		public double Longitude
+		{
+			get
+			{
+				return _longitude;
+			}
+		}
+
+		public long UnixTime
+		{
+			get
+			{
+				return _unixTime;
+			}
+		}
+
+		public float Accuracy
+		{
+			get
+			{
+				return _accuracy;
+			}
+		}
+
+        public double Speed
+        {
+            get
+            {
+                return _speed;
+            }
+        }
+
+        public int Battery
+        {
+            get
+            {
+                return _battery;
+            }
+        }
+
+        public int NetworkSignal
+        {
+            get
+            {
+                return _networkSignal;
+            }
+        }
+
+		public long Index
+		{
+			get{ return _index;}
+		}
+
+		/// <summary>
+		/// Called by CourierTrack when the point is added; indexes start at 1.
+		/// </summary>
+		public void SetIndex(long index)
+		{
+			_index = index;
+		}
+	}
+
+	
+}

@@ -1,0 +1,12 @@
+namespace BelvaNex
+{
+	/// <summary>
+	/// No state or members yet.
+	/// </summary>
+	public class SaveStatusCache
+	{
+		public SaveStatusCache ()
+		{
+		}
+	}
+}
