@@ -5,7 +5,6 @@ using Android.OS;
 using Android.Preferences;
 using Android.Views;
 using Android.Widget;
-using PriroVelData;
 using AlmeNo.DataService.MobileApplication;
 using System.Net.Sockets;
 using System.IO;

@@ -11,6 +11,7 @@ using Android.Text;
 using Android.Text.Style;
 
 using AlmeNo.DataService.MobileApplication;
+using BaseDeliveryListAdapter = BelvaNex.SuperDeliveryListAdapter;
 
 namespace BelvaNex
 {

@@ -13,7 +13,7 @@ namespace BelvaNex
 	/// Adapter for the city search list; its rows come from a database query run by the filter, not
 	/// from a fixed list.
 	/// </summary>
-	public class CitySelectorListAdapter : ArrayAdapter<CityInfo>
+	public partial class CitySelectorListAdapter : ArrayAdapter<CityInfo>
 	{
 		readonly Activity _context;
 		readonly List<CityInfo> _sourceList;

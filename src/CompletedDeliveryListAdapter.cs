@@ -29,6 +29,13 @@ namespace BelvaNex
 			public ImageView DirectionImage { get; set; }
 		}
 		
+		public CompletedDeliveryListAdapter (Activity context, List<DeliveryItem> sourceList) : base (context, 0, sourceList)
+		{
+			_context = context;
+			_sourceList = sourceList;
+			_filter = new BaseDeliveryListAdapterFilter (new List<DeliveryItem> (sourceList), FilterUpdateDataSource, NotifyDataSetChanged);
+		}
+		
 		/// <summary>
 		/// A null list leaves both the backing list and the adapter contents unchanged; an empty
 		/// list clears them.

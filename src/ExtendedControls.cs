@@ -178,7 +178,7 @@ namespace BelvaNex
 			_context = context;
 			_sourceList = sourceList;
 			_actionType = actionType;
-			_filter = new SuperDeliveryListAdapterFilter (FilterUpdateDataSource, sourceList);
+			_filter = new SuperDeliveryListAdapterFilter (new List<DeliveryItem> (sourceList), FilterUpdateDataSource, NotifyDataSetChanged);
 			Global.DefferedSave.CacheCleanup += DefferedSave_CacheCleanup;
 		}
 

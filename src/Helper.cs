@@ -98,7 +98,7 @@ namespace BelvaNex
         {
             if (mainContext != null)
             {
-                MediaPlayer mediaPlayer = MediaPlayer.Create(mainContext, Resource.Raw.notify);
+                MediaPlayer mediaPlayer = MediaPlayer.Create(mainContext, Resource.Raw.Notify);
                 mediaPlayer.Start();
             }
         }

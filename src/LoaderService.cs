@@ -8,7 +8,6 @@ using Android.OS;
 using Android.Preferences;
 using Android.Text.Format;
 using Android.Util;
-using BelvaNex.MobileTasks;
 using AlmeNo.DataService.MobileApplication;
 
 namespace BelvaNex

@@ -260,6 +260,7 @@ namespace BelvaNex
             {
                 // Вывести список
                 var newDeliveryListIntent = new Intent(this, typeof(SuperDeliveryPickupListActivity));
+                newDeliveryListIntent.PutExtra("Items", DeliveryItem.SerializeArray(_pickupItems));
                 StartActivityForResult(newDeliveryListIntent, PickupDeliveryList);
             }
             else
@@ -272,6 +273,7 @@ namespace BelvaNex
             {
                 // Вывести список
                 var newDeliveryListIntent = new Intent(this, typeof(SuperDeliveryDeliveryListActivity));
+                newDeliveryListIntent.PutExtra("Items", DeliveryItem.SerializeArray(_deliveryItems));
                 StartActivityForResult(newDeliveryListIntent, DeliveryDeliveryList);
             }
             else
@@ -369,7 +371,7 @@ namespace BelvaNex
                     var complete = DeliveryItem.RemapFromDeliveryArray(data.Complete);
                     UpdateDataSources(@new, pickup, delivery, complete);
 
-                    isNew = Helper.IsChangeDetected(newItems, _newItems);
+                    isNew = Helper.IsChangeDetected(newItems, _newItems, Global.Statistics.ServiceLoadCount);
                 }
             } 
             finally 

@@ -181,6 +181,72 @@ namespace BelvaNex
 			// aapt resource value: 0x7f020030
 			public const int Splash = 2130837552;
 			
+			// aapt resource value: 0x7f020032
+			public const int backlight = 2130837554;
+			
+			// aapt resource value: 0x7f020033
+			public const int CalculationVariantIcon = 2130837555;
+			
+			// aapt resource value: 0x7f020034
+			public const int from_3D = 2130837556;
+			
+			// aapt resource value: 0x7f020035
+			public const int green_vertical_border = 2130837557;
+			
+			// aapt resource value: 0x7f020036
+			public const int ic_arrow_down = 2130837558;
+			
+			// aapt resource value: 0x7f020037
+			public const int ic_arrow_up = 2130837559;
+			
+			// aapt resource value: 0x7f020038
+			public const int ic_checkbox_checked = 2130837560;
+			
+			// aapt resource value: 0x7f020039
+			public const int ic_checkbox_normal = 2130837561;
+			
+			// aapt resource value: 0x7f02003a
+			public const int ic_checkbox_pressed = 2130837562;
+			
+			// aapt resource value: 0x7f02003b
+			public const int icon_delivered_direction = 2130837563;
+			
+			// aapt resource value: 0x7f02003c
+			public const int icon_pickuped_and_delivered_direction = 2130837564;
+			
+			// aapt resource value: 0x7f02003d
+			public const int icon_pickuped_direction = 2130837565;
+			
+			// aapt resource value: 0x7f02003e
+			public const int ListItemIconBlue = 2130837566;
+			
+			// aapt resource value: 0x7f02003f
+			public const int ListItemIconGreen = 2130837567;
+			
+			// aapt resource value: 0x7f020040
+			public const int ListItemIconRed = 2130837568;
+			
+			// aapt resource value: 0x7f020041
+			public const int notification_new_item = 2130837569;
+			
+			// aapt resource value: 0x7f020042
+			public const int OrdersCompletedIcon = 2130837570;
+			
+			// aapt resource value: 0x7f020043
+			public const int OrdersDeliveryIcon = 2130837571;
+			
+			// aapt resource value: 0x7f020044
+			public const int OrdersNewIcon = 2130837572;
+			
+			// aapt resource value: 0x7f020045
+			public const int OrdersPickupIcon = 2130837573;
+			
+			// aapt resource value: 0x7f020046
+			public const int received_arrow = 2130837574;
+			
+			// aapt resource value: 0x7f020047
+			public const int to_3D = 2130837575;
+			
 			static Drawable()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -691,6 +757,483 @@ namespace BelvaNex
 			// aapt resource value: 0x7f080045
 			public const int textView4 = 2131230789;
 			
+			// aapt resource value: 0x7f0800a6
+			public const int BackgroundView = 2131230886;
+			
+			// aapt resource value: 0x7f0800a7
+			public const int button_city_from = 2131230887;
+			
+			// aapt resource value: 0x7f0800a8
+			public const int button_city_to = 2131230888;
+			
+			// aapt resource value: 0x7f0800a9
+			public const int buttonRecipientCall = 2131230889;
+			
+			// aapt resource value: 0x7f0800aa
+			public const int buttonSenderCall = 2131230890;
+			
+			// aapt resource value: 0x7f0800ab
+			public const int buttonSettings = 2131230891;
+			
+			// aapt resource value: 0x7f0800ac
+			public const int ButtonToWork = 2131230892;
+			
+			// aapt resource value: 0x7f0800ad
+			public const int ButtonToWorkText = 2131230893;
+			
+			// aapt resource value: 0x7f0800ae
+			public const int calculator_button_calc = 2131230894;
+			
+			// aapt resource value: 0x7f0800af
+			public const int calculator_depth_input = 2131230895;
+			
+			// aapt resource value: 0x7f0800b0
+			public const int calculator_height_1_input = 2131230896;
+			
+			// aapt resource value: 0x7f0800b1
+			public const int calculator_ideograms_image = 2131230897;
+			
+			// aapt resource value: 0x7f0800b2
+			public const int calculator_name = 2131230898;
+			
+			// aapt resource value: 0x7f0800b3
+			public const int calculator_price = 2131230899;
+			
+			// aapt resource value: 0x7f0800b4
+			public const int calculator_quantity_input = 2131230900;
+			
+			// aapt resource value: 0x7f0800b5
+			public const int calculator_time = 2131230901;
+			
+			// aapt resource value: 0x7f0800b6
+			public const int calculator_volume_text = 2131230902;
+			
+			// aapt resource value: 0x7f0800b7
+			public const int calculator_weight_input = 2131230903;
+			
+			// aapt resource value: 0x7f0800b8
+			public const int calculator_width_input = 2131230904;
+			
+			// aapt resource value: 0x7f0800b9
+			public const int calculatorrootview = 2131230905;
+			
+			// aapt resource value: 0x7f0800ba
+			public const int CheckBox = 2131230906;
+			
+			// aapt resource value: 0x7f0800bb
+			public const int cityselector_name_input = 2131230907;
+			
+			// aapt resource value: 0x7f0800bc
+			public const int CommentsHeader = 2131230908;
+			
+			// aapt resource value: 0x7f0800bd
+			public const int DeliveryDetailsBarcode = 2131230909;
+			
+			// aapt resource value: 0x7f0800be
+			public const int DeliveryDetailsCargoDesc = 2131230910;
+			
+			// aapt resource value: 0x7f0800bf
+			public const int DeliveryDetailsCargoTime = 2131230911;
+			
+			// aapt resource value: 0x7f0800c0
+			public const int DeliveryDetailsComments = 2131230912;
+			
+			// aapt resource value: 0x7f0800c1
+			public const int DeliveryDetailsCustomerCategory = 2131230913;
+			
+			// aapt resource value: 0x7f0800c2
+			public const int DeliveryDetailsCustomerOrg = 2131230914;
+			
+			// aapt resource value: 0x7f0800c3
+			public const int DeliveryDetailsCustomerPhone = 2131230915;
+			
+			// aapt resource value: 0x7f0800c4
+			public const int DeliveryDetailsDeliveryType = 2131230916;
+			
+			// aapt resource value: 0x7f0800c5
+			public const int DeliveryDetailsDispatch_number = 2131230917;
+			
+			// aapt resource value: 0x7f0800c6
+			public const int DeliveryDetailsNotifyName = 2131230918;
+			
+			// aapt resource value: 0x7f0800c7
+			public const int DeliveryDetailsPaymentKind = 2131230919;
+			
+			// aapt resource value: 0x7f0800c8
+			public const int DeliveryDetailsReceiverAddress = 2131230920;
+			
+			// aapt resource value: 0x7f0800c9
+			public const int DeliveryDetailsReceiverCompany = 2131230921;
+			
+			// aapt resource value: 0x7f0800ca
+			public const int DeliveryDetailsReceiverName = 2131230922;
+			
+			// aapt resource value: 0x7f0800cb
+			public const int DeliveryDetailsReceiverPhone = 2131230923;
+			
+			// aapt resource value: 0x7f0800cc
+			public const int DeliveryDetailsSenderAddress = 2131230924;
+			
+			// aapt resource value: 0x7f0800cd
+			public const int DeliveryDetailsSenderCompany = 2131230925;
+			
+			// aapt resource value: 0x7f0800ce
+			public const int DeliveryDetailsSenderName = 2131230926;
+			
+			// aapt resource value: 0x7f0800cf
+			public const int DeliveryDetailsSenderPhone = 2131230927;
+			
+			// aapt resource value: 0x7f0800d0
+			public const int DeliveryDetailsServiceType = 2131230928;
+			
+			// aapt resource value: 0x7f0800d1
+			public const int DeliveryDetailsWeight = 2131230929;
+			
+			// aapt resource value: 0x7f0800d2
+			public const int deliveryListItemSubTitle1TextView = 2131230930;
+			
+			// aapt resource value: 0x7f0800d3
+			public const int deliveryListItemSubTitle2TextView = 2131230931;
+			
+			// aapt resource value: 0x7f0800d4
+			public const int deliveryListItemTitleTextView = 2131230932;
+			
+			// aapt resource value: 0x7f0800d5
+			public const int deliveryListItemTypeImageView = 2131230933;
+			
+			// aapt resource value: 0x7f0800d6
+			public const int DeliveryObjectListItemBackground = 2131230934;
+			
+			// aapt resource value: 0x7f0800d7
+			public const int DeliveryReceiverPhoneButton = 2131230935;
+			
+			// aapt resource value: 0x7f0800d8
+			public const int DeliverySenderPhoneButton = 2131230936;
+			
+			// aapt resource value: 0x7f0800d9
+			public const int DirectionImage = 2131230937;
+			
+			// aapt resource value: 0x7f0800da
+			public const int DispatchNumber = 2131230938;
+			
+			// aapt resource value: 0x7f0800db
+			public const int Int_Text1 = 2131230939;
+			
+			// aapt resource value: 0x7f0800dc
+			public const int Int_Text2 = 2131230940;
+			
+			// aapt resource value: 0x7f0800dd
+			public const int LoginButton = 2131230941;
+			
+			// aapt resource value: 0x7f0800de
+			public const int LoginEditText = 2131230942;
+			
+			// aapt resource value: 0x7f0800df
+			public const int MainActivity_Calc_Root = 2131230943;
+			
+			// aapt resource value: 0x7f0800e0
+			public const int MainActivity_Completed_Root = 2131230944;
+			
+			// aapt resource value: 0x7f0800e1
+			public const int MainActivity_Delivery_Root = 2131230945;
+			
+			// aapt resource value: 0x7f0800e2
+			public const int MainActivity_ItemLayout_Description = 2131230946;
+			
+			// aapt resource value: 0x7f0800e3
+			public const int MainActivity_ItemLayout_ImageView = 2131230947;
+			
+			// aapt resource value: 0x7f0800e4
+			public const int MainActivity_ItemLayout_Number = 2131230948;
+			
+			// aapt resource value: 0x7f0800e5
+			public const int MainActivity_ItemLayout_Title = 2131230949;
+			
+			// aapt resource value: 0x7f0800e6
+			public const int MainActivity_LastLoadDateTime = 2131230950;
+			
+			// aapt resource value: 0x7f0800e7
+			public const int MainActivity_LocationProblem_Root = 2131230951;
+			
+			// aapt resource value: 0x7f0800e8
+			public const int MainActivity_NewDelivery_Root = 2131230952;
+			
+			// aapt resource value: 0x7f0800e9
+			public const int MainActivity_Pickup_Root = 2131230953;
+			
+			// aapt resource value: 0x7f0800ea
+			public const int MainActivity_ProblemText = 2131230954;
+			
+			// aapt resource value: 0x7f0800eb
+			public const int MainActivity_Upgrade_CurrentVersion = 2131230955;
+			
+			// aapt resource value: 0x7f0800ec
+			public const int MainActivity_Upgrade_DownloadButton = 2131230956;
+			
+			// aapt resource value: 0x7f0800ed
+			public const int MainActivity_Upgrade_NewVersion = 2131230957;
+			
+			// aapt resource value: 0x7f0800ee
+			public const int MainActivity_Upgrade_Root = 2131230958;
+			
+			// aapt resource value: 0x7f0800ef
+			public const int nameClickable = 2131230959;
+			
+			// aapt resource value: 0x7f0800f0
+			public const int NewInfoHeader = 2131230960;
+			
+			// aapt resource value: 0x7f0800f1
+			public const int PasswordEditText = 2131230961;
+			
+			// aapt resource value: 0x7f0800f2
+			public const int PayerHeader = 2131230962;
+			
+			// aapt resource value: 0x7f0800f3
+			public const int progressBarAuth = 2131230963;
+			
+			// aapt resource value: 0x7f0800f4
+			public const int ReasonListItemBackground = 2131230964;
+			
+			// aapt resource value: 0x7f0800f5
+			public const int ReasonTextView = 2131230965;
+			
+			// aapt resource value: 0x7f0800f6
+			public const int ReceiverHeader = 2131230966;
+			
+			// aapt resource value: 0x7f0800f7
+			public const int recipientCompanyNameButton = 2131230967;
+			
+			// aapt resource value: 0x7f0800f8
+			public const int recipientCompanyNameButtonInfo = 2131230968;
+			
+			// aapt resource value: 0x7f0800f9
+			public const int recipientDateButton = 2131230969;
+			
+			// aapt resource value: 0x7f0800fa
+			public const int recipientDateButtonInfo = 2131230970;
+			
+			// aapt resource value: 0x7f0800fb
+			public const int recipientFullNameButton = 2131230971;
+			
+			// aapt resource value: 0x7f0800fc
+			public const int recipientFullNameButtonInfo = 2131230972;
+			
+			// aapt resource value: 0x7f0800fd
+			public const int recipientPositionButton = 2131230973;
+			
+			// aapt resource value: 0x7f0800fe
+			public const int recipientPositionButtonInfo = 2131230974;
+			
+			// aapt resource value: 0x7f0800ff
+			public const int recipientTimeButton = 2131230975;
+			
+			// aapt resource value: 0x7f080100
+			public const int recipientTimeButtonInfo = 2131230976;
+			
+			// aapt resource value: 0x7f080101
+			public const int saving = 2131230977;
+			
+			// aapt resource value: 0x7f080102
+			public const int SearchFilterTextBox = 2131230978;
+			
+			// aapt resource value: 0x7f080103
+			public const int senderDateButton = 2131230979;
+			
+			// aapt resource value: 0x7f080104
+			public const int senderDateButtonInfo = 2131230980;
+			
+			// aapt resource value: 0x7f080105
+			public const int SenderHeader = 2131230981;
+			
+			// aapt resource value: 0x7f080106
+			public const int senderTimeButton = 2131230982;
+			
+			// aapt resource value: 0x7f080107
+			public const int senderTimeButtonInfo = 2131230983;
+			
+			// aapt resource value: 0x7f080108
+			public const int subtitle1 = 2131230984;
+			
+			// aapt resource value: 0x7f080109
+			public const int SubTitle1Text = 2131230985;
+			
+			// aapt resource value: 0x7f08010a
+			public const int subtitle2 = 2131230986;
+			
+			// aapt resource value: 0x7f08010b
+			public const int SubTitle2Text = 2131230987;
+			
+			// aapt resource value: 0x7f08010c
+			public const int TextBarCode = 2131230988;
+			
+			// aapt resource value: 0x7f08010d
+			public const int TextComments = 2131230989;
+			
+			// aapt resource value: 0x7f08010e
+			public const int TextCommentsCaption = 2131230990;
+			
+			// aapt resource value: 0x7f08010f
+			public const int TextCustomerName = 2131230991;
+			
+			// aapt resource value: 0x7f080110
+			public const int TextCustomerNameCaption = 2131230992;
+			
+			// aapt resource value: 0x7f080111
+			public const int TextCustomerPhone = 2131230993;
+			
+			// aapt resource value: 0x7f080112
+			public const int TextCustomerStatus = 2131230994;
+			
+			// aapt resource value: 0x7f080113
+			public const int TextDeliveryDirection = 2131230995;
+			
+			// aapt resource value: 0x7f080114
+			public const int TextDeliveryInfoCaption = 2131230996;
+			
+			// aapt resource value: 0x7f080115
+			public const int TextDeliveryPaymentType = 2131230997;
+			
+			// aapt resource value: 0x7f080116
+			public const int TextDeliveryType = 2131230998;
+			
+			// aapt resource value: 0x7f080117
+			public const int TextDispatchNumber = 2131230999;
+			
+			// aapt resource value: 0x7f080118
+			public const int TextNotifycationName = 2131231000;
+			
+			// aapt resource value: 0x7f080119
+			public const int TextPhysicalWeight = 2131231001;
+			
+			// aapt resource value: 0x7f08011a
+			public const int TextPickupDate = 2131231002;
+			
+			// aapt resource value: 0x7f08011b
+			public const int TextReceiverAddress = 2131231003;
+			
+			// aapt resource value: 0x7f08011c
+			public const int TextReceiverCompany = 2131231004;
+			
+			// aapt resource value: 0x7f08011d
+			public const int TextReceiverContactPerson = 2131231005;
+			
+			// aapt resource value: 0x7f08011e
+			public const int TextReceiverInfoCaption = 2131231006;
+			
+			// aapt resource value: 0x7f08011f
+			public const int TextReceiverPhone = 2131231007;
+			
+			// aapt resource value: 0x7f080120
+			public const int TextReceiverPhoneButton = 2131231008;
+			
+			// aapt resource value: 0x7f080121
+			public const int TextSenderAddress = 2131231009;
+			
+			// aapt resource value: 0x7f080122
+			public const int TextSenderCompany = 2131231010;
+			
+			// aapt resource value: 0x7f080123
+			public const int TextSenderContactPerson = 2131231011;
+			
+			// aapt resource value: 0x7f080124
+			public const int TextSenderInfoCaption = 2131231012;
+			
+			// aapt resource value: 0x7f080125
+			public const int TextSenderPhone = 2131231013;
+			
+			// aapt resource value: 0x7f080126
+			public const int TextSenderPhoneButton = 2131231014;
+			
+			// aapt resource value: 0x7f080127
+			public const int TextServiceType = 2131231015;
+			
+			// aapt resource value: 0x7f080128
+			public const int TextView = 2131231016;
+			
+			// aapt resource value: 0x7f080129
+			public const int textViewBarCode = 2131231017;
+			
+			// aapt resource value: 0x7f08012a
+			public const int textViewCargoWeigh = 2131231018;
+			
+			// aapt resource value: 0x7f08012b
+			public const int textViewComments = 2131231019;
+			
+			// aapt resource value: 0x7f08012c
+			public const int textViewCustomerName = 2131231020;
+			
+			// aapt resource value: 0x7f08012d
+			public const int textViewCustomerPhone = 2131231021;
+			
+			// aapt resource value: 0x7f08012e
+			public const int textViewCustomerStatus = 2131231022;
+			
+			// aapt resource value: 0x7f08012f
+			public const int textViewDeliveryDirection = 2131231023;
+			
+			// aapt resource value: 0x7f080130
+			public const int textViewDispatchNumber = 2131231024;
+			
+			// aapt resource value: 0x7f080131
+			public const int textViewPaymentType = 2131231025;
+			
+			// aapt resource value: 0x7f080132
+			public const int textViewPickupDate = 2131231026;
+			
+			// aapt resource value: 0x7f080133
+			public const int textViewReceiptName = 2131231027;
+			
+			// aapt resource value: 0x7f080134
+			public const int textViewRecipientAddress = 2131231028;
+			
+			// aapt resource value: 0x7f080135
+			public const int textViewRecipientCompany = 2131231029;
+			
+			// aapt resource value: 0x7f080136
+			public const int textViewRecipientContactPerson = 2131231030;
+			
+			// aapt resource value: 0x7f080137
+			public const int textViewRecipientPhone = 2131231031;
+			
+			// aapt resource value: 0x7f080138
+			public const int textViewSenderAddress = 2131231032;
+			
+			// aapt resource value: 0x7f080139
+			public const int textViewSenderCompany = 2131231033;
+			
+			// aapt resource value: 0x7f08013a
+			public const int textViewSenderContactPerson = 2131231034;
+			
+			// aapt resource value: 0x7f08013b
+			public const int textViewSenderPhone = 2131231035;
+			
+			// aapt resource value: 0x7f08013c
+			public const int textViewService = 2131231036;
+			
+			// aapt resource value: 0x7f08013d
+			public const int textViewType = 2131231037;
+			
+			// aapt resource value: 0x7f08013e
+			public const int title = 2131231038;
+			
+			// aapt resource value: 0x7f08013f
+			public const int titleCommnets = 2131231039;
+			
+			// aapt resource value: 0x7f080140
+			public const int titleCustomer = 2131231040;
+			
+			// aapt resource value: 0x7f080141
+			public const int titleRecipientInfo = 2131231041;
+			
+			// aapt resource value: 0x7f080142
+			public const int titleSenderInfo = 2131231042;
+			
+			// aapt resource value: 0x7f080143
+			public const int titleShipmentDetails = 2131231043;
+			
+			// aapt resource value: 0x7f080144
+			public const int TitleText = 2131231044;
+			
 			static Id()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -820,6 +1363,54 @@ namespace BelvaNex
 			// aapt resource value: 0x7f030026
 			public const int zxingscannerfragmentlayout = 2130903078;
 			
+			// aapt resource value: 0x7f030027
+			public const int ActivityCompleteDelivery = 2130903079;
+			
+			// aapt resource value: 0x7f030028
+			public const int ActivityDeliveryDetails = 2130903080;
+			
+			// aapt resource value: 0x7f030029
+			public const int ActivityDeliveryList = 2130903081;
+			
+			// aapt resource value: 0x7f03002a
+			public const int BigEmptyMarker = 2130903082;
+			
+			// aapt resource value: 0x7f03002b
+			public const int CalculatorLayout = 2130903083;
+			
+			// aapt resource value: 0x7f03002c
+			public const int CalculatorTariffsContent = 2130903084;
+			
+			// aapt resource value: 0x7f03002d
+			public const int CalculatorTariffsItem = 2130903085;
+			
+			// aapt resource value: 0x7f03002e
+			public const int CitySelectorItemList = 2130903086;
+			
+			// aapt resource value: 0x7f03002f
+			public const int CitySelectorLayoutList = 2130903087;
+			
+			// aapt resource value: 0x7f030030
+			public const int CompleteDeliveryDetails = 2130903088;
+			
+			// aapt resource value: 0x7f030031
+			public const int deliveryitem = 2130903089;
+			
+			// aapt resource value: 0x7f030032
+			public const int DeliveryList = 2130903090;
+			
+			// aapt resource value: 0x7f030033
+			public const int DeliveryObjectListItem = 2130903091;
+			
+			// aapt resource value: 0x7f030034
+			public const int ListDeliveryItem = 2130903092;
+			
+			// aapt resource value: 0x7f030035
+			public const int MyView = 2130903093;
+			
+			// aapt resource value: 0x7f030036
+			public const int NewDeliveryDetails = 2130903094;
+			
 			static Layout()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -888,6 +1479,24 @@ namespace BelvaNex
 			
 			// aapt resource value: 0x7f060005
 			public const int SetText = 2131099653;
+			
+			// aapt resource value: 0x7f060008
+			public const int application_cancel_button_caption = 2131099656;
+			
+			// aapt resource value: 0x7f060009
+			public const int application_ok_button_caption = 2131099657;
+			
+			// aapt resource value: 0x7f06000a
+			public const int applicationOkButtonCaption = 2131099658;
+			
+			// aapt resource value: 0x7f06000b
+			public const int cancel = 2131099659;
+			
+			// aapt resource value: 0x7f06000c
+			public const int ok = 2131099660;
+			
+			// aapt resource value: 0x7f06000d
+			public const int ok_title = 2131099661;
 			
 			static String()
 			{
