@@ -145,6 +145,10 @@ namespace MobileService
 			}
 			_stamp = info.LastWriteTimeUtc;
 			_length = info.Length;
+			// Text the data file leaves out is sent as an empty string, never as null.
+			foreach (var d in fresh.Couriers.SelectMany(c => c.Lists.SelectMany(l => l)))
+				foreach (var p in typeof(Delivery).GetProperties().Where(p => p.PropertyType == typeof(string) && p.GetValue(d, null) == null))
+					p.SetValue(d, string.Empty, null);
 			if (_data == null)
 			{
 				_data = fresh;

@@ -57,6 +57,12 @@ namespace AndroidDevice
 		public string Run(string line)
 		{
 			var w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			try { return Run(line, w); }
+			catch (IndexOutOfRangeException) { throw new DeviceException("missing argument; commands: " + Help); }
+		}
+
+		string Run(string line, string[] w)
+		{
 			string Rest(int from) { return string.Join(" ", w.Skip(from)); }
 			double Num(int i) { return double.Parse(w[i], CultureInfo.InvariantCulture); }
 			bool On(int i) { return w[i] == "on" ? true : w[i] == "off" ? false : throw new FormatException("on or off"); }
@@ -207,7 +213,7 @@ namespace AndroidDevice
 			Do(() =>
 			{
 				var d = NeedDialog() as DatePickerDialog ?? throw new DeviceException("no date picker is open");
-				new DateTime(year, month, day);
+				if (month < 1 || month > 12 || day < 1 || day > DateTime.DaysInMonth(year, month)) throw new DeviceException("no such date");
 				d.Year = year; d.Month = month - 1; d.Day = day;
 			});
 		}

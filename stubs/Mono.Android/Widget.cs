@@ -181,7 +181,7 @@ namespace Android.Widget
 		internal void PerformItemClick(int position)
 		{
 			if (_dirty != 0) Layout();
-			if (position < 0 || position >= (_adapter?.Count ?? 0)) throw new ArgumentOutOfRangeException(nameof(position), "no list row " + position);
+			if (position < 0 || position >= (_adapter?.Count ?? 0)) throw new DeviceException("no list row " + position);
 			ItemClicked?.Invoke(GetChildAt(position), position);
 		}
 	}
