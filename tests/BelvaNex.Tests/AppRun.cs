@@ -20,7 +20,7 @@ namespace BelvaNex.Tests
 		readonly Remote _remote;
 		public readonly ServiceHost Server;
 		public readonly StringWriter ServerLog = new StringWriter();
-		public readonly string ServerData = Path.Combine(Path.GetTempPath(), "belvanex-tests", "data.json");
+		public readonly string ServerData = Path.Combine(Path.GetDirectoryName(DataFolder.TrimEnd('/')), "server.json");
 		public readonly string Url;
 
 		// signedIn seeds the settings a signed-in courier has (login, password, service URL, the flag).
