@@ -442,8 +442,8 @@ namespace BelvaNex
                     command.Parameters.AddWithValue("DeliveryID", item.DeliveryID.ToString());
                     using (SqliteDataReader rd = command.ExecuteReader())
                     {
-                        // Only the first row returned is applied, and no order is requested.
-                        if (rd.Read() && result != null)
+                        // Every row is applied in stored order, so the latest save stays, as in the list merge above.
+                        while (rd.Read() && result != null)
                         {
                             int ordinal = rd.GetOrdinal("RecipientCompanyName");
                             result.RecipientCompanyName = rd.IsDBNull(ordinal) ? string.Empty : rd.GetString(ordinal);

@@ -89,9 +89,8 @@ namespace BelvaNex
 
 		protected override void OnListItemClick(ListView l, View v, int position, long id)
 		{
-			// The cast assumes the adapter's GetItem returns a string for each row; any other item
-			// type throws InvalidCastException here.
-			var item = (string)ListAdapter.GetItem(position);
+			// Each row's item is a TestListItem; the toast names its number.
+			var item = ListAdapter.GetItem(position).JavaCast<TestListItem>().DispatchNumber;
 			Toast.MakeText(this, item + " выбран", ToastLength.Short).Show();
 		}
 	}

@@ -247,7 +247,7 @@ namespace MobileService
 				var points = new List<string>();
 				for (int p = 0; p + 52 <= track.Length; p += 52)
 					points.Add(string.Format(CultureInfo.InvariantCulture, "#{7} {0:dd.MM HH:mm:ss} {1:F5},{2:F5} acc {3} speed {4} battery {5} signal {6}",
-						new DateTime(1970, 1, 1).AddSeconds(BitConverter.ToInt64(track, p)), BitConverter.ToDouble(track, p + 8), BitConverter.ToDouble(track, p + 16),
+						new DateTime(1970, 1, 1).AddMilliseconds(BitConverter.ToInt64(track, p)), BitConverter.ToDouble(track, p + 8), BitConverter.ToDouble(track, p + 16),
 						BitConverter.ToSingle(track, p + 24), BitConverter.ToDouble(track, p + 28), BitConverter.ToInt32(track, p + 36), BitConverter.ToInt32(track, p + 40), BitConverter.ToInt64(track, p + 44)));
 				log.Add(string.Format("track {0} points{1}", points.Count, points.Any() ? ": " + string.Join("; ", points) : ""));
 				// DelayedSave.SerializeSave's pack, confirmed by 16-byte ids.

@@ -89,12 +89,14 @@ namespace AndroidDevice
 		// Ends the app's activities and services, the alarms and the main thread.
 		public void Stop()
 		{
+			// No new loads, and the ones under way end before the app goes.
+			Sys<AlarmManager>("alarm").CancelAll();
+			WaitIdle();
 			Invoke(() =>
 			{
 				foreach (var a in _stack.AsEnumerable().Reverse().ToList()) FinishNow(a, false);
 				foreach (var r in _services.Values.ToList()) DestroyService(r);
 			});
-			Sys<AlarmManager>("alarm").CancelAll();
 			lock (_queue) { _quit = true; Monitor.PulseAll(_queue); }
 			_ui.Join(5000);
 			Current = null;
@@ -191,7 +193,12 @@ namespace AndroidDevice
 
 		internal void Event(string text) { lock (_events) _events.Add(text); }
 
-		internal void Crash(Exception e) { Event("CRASH: " + e); Console.Error.WriteLine("CRASH: " + e); }
+		// An exception the app leaves uncaught on its threads goes, as in Xamarin.Android, to AppDomain.UnhandledException.
+		internal void Crash(Exception e)
+		{
+			Event("CRASH: " + e); Console.Error.WriteLine("CRASH: " + e);
+			typeof(AppDomain).GetMethod("DoUnhandledException", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(Exception) }, null)?.Invoke(AppDomain.CurrentDomain, new object[] { e });
+		}
 
 		List<string> NewEvents()
 		{
@@ -485,9 +492,11 @@ namespace AndroidDevice
 		}
 	}
 
+	[Serializable]
 	public sealed class DeviceException : Exception
 	{
 		public DeviceException(string message) : base(message) { }
+		DeviceException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) { }
 	}
 
 	internal sealed class Manifest

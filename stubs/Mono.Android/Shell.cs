@@ -351,6 +351,7 @@ namespace AndroidDevice
 					else if (t.Hint != null) sb.Append(" (hint: ").Append(t.Hint).Append(')');
 				}
 				if (v is ImageView iv && iv.Image != null) sb.Append(" image=").Append(iv.Image);
+				if (v.Background != null) sb.Append(" background=").Append(v.Background);
 				if (v is TimePicker tp) sb.Append($" {tp.CurrentHour.IntValue()}:{tp.CurrentMinute.IntValue():00}");
 				if (!v.Enabled) sb.Append(" (disabled)");
 				else if (v.Clickable && !(v is TextView) && !(v is ImageButton)) sb.Append(" (clickable)");
