@@ -509,7 +509,7 @@ namespace BelvaNex
             return new Intent(RingtoneManager.ActionRingtonePicker);
         }
 
-        public static void PlayPreferenceSound(string prefName)
+        public static MediaPlayer PlayPreferenceSound(string prefName)
         {
             ISharedPreferences preference = PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context);
             string path = preference.GetString(prefName, string.Empty);
@@ -523,7 +523,9 @@ namespace BelvaNex
                 mediaPlayer.SetDataSource(Android.App.Application.Context, uri);
                 mediaPlayer.Prepare();
                 mediaPlayer.Start();
+                return mediaPlayer;
             }
+            return null;
         }
 
         #endregion Ringtone

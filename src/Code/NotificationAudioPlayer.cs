@@ -1,13 +1,10 @@
-using System;
 using System.Threading;
-using Android.App;
 using Android.Media;
-using Android.Preferences;
 
 namespace BelvaNex.Code
 {
 	/// <summary>
-	/// Plays the ringtone chosen under a preference key, as Helper.PlayPreferenceSound does, and
+	/// Plays the ringtone chosen under a preference key through Helper.PlayPreferenceSound, and
 	/// keeps the player so that opening the main screen can stop it.
 	/// </summary>
 	public static class NotificationAudioPlayer
@@ -16,14 +13,7 @@ namespace BelvaNex.Code
 
 		public static void Play(string prefName)
 		{
-			var path = PreferenceManager.GetDefaultSharedPreferences(Application.Context).GetString(prefName, string.Empty);
-			// An unset or malformed ringtone plays nothing, as in Helper.PlayPreferenceSound.
-			if (!Uri.IsWellFormedUriString(path, UriKind.Absolute))
-				return;
-			var player = new MediaPlayer();
-			player.SetDataSource(Application.Context, new Android.Net.Uri.Builder().Path(path).Build());
-			player.Prepare();
-			player.Start();
+			var player = Helper.PlayPreferenceSound(prefName);
 			Stop();
 			_player = player;
 		}
