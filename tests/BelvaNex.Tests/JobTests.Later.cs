@@ -92,6 +92,8 @@ namespace BelvaNex.Tests
 			{
 				// The first load sets the preferred provider (gps) and the location service follows it.
 				Poll(run, () => run.Call(() => App.Current.LocationService != null && !App.Current.LocationService.NeedRestart() && Global.MainLocationProvider == "gps"));
+				// The buttons show once the app's once-a-second provider check has first run.
+				Until(run, "MainActivity_NewDelivery_Root");
 				run.Run("gps off");
 				Until(run, "отключено позиционирование по спутникам GPS");
 				Assert.DoesNotContain("MainActivity_NewDelivery_Root", run.Run("screen"));

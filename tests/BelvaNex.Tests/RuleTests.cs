@@ -324,7 +324,7 @@ namespace BelvaNex.Tests
 			public readonly AppRun Run = new AppRun();
 			public App()
 			{
-				for (int i = 0; i < 20 && Run.Call(() => Global.CompleteItems.Length) == 0; i++)
+				for (int i = 0; i < 20 && (Run.Call(() => Global.CompleteItems.Length) == 0 || !Run.Run("screen").Contains("MainActivity_Completed_Root")); i++)
 					Run.Run("wait 0.5");
 			}
 			public void Dispose() { Run.Dispose(); }
