@@ -40,6 +40,9 @@ namespace BelvaNex
             SetContentView(Resource.Layout.CompleteDeliveryDetails);
 
             _deliveryId = Intent.GetStringExtra("ItemID");
+            // Subscribed once here, since OnResume runs on every return to the screen.
+            FindViewById<Button>(Resource.Id.buttonSenderCall).Click += SenderCallButton_Click;
+            FindViewById<Button>(Resource.Id.buttonRecipientCall).Click += ReceiverCallButton_Click;
         }
 
         protected override void OnResume()
@@ -194,9 +197,6 @@ namespace BelvaNex
                 // The button text holds the number that the click handler later dials. The handler
                 // reads the number back from the button rather than from the item.
                 senderCallButton.Text = deliveryItem.SenderPhone;
-                // OnResume runs on every return to the screen, so this subscription is made each
-                // time the screen resumes.
-                senderCallButton.Click += SenderCallButton_Click;
 
                 if (Helper.IsEmptyString(deliveryItem.SenderPhone))
                 {
@@ -211,8 +211,7 @@ namespace BelvaNex
                                                && senderPersonView.Visibility == ViewStates.Gone
                                                && senderPhoneView.Visibility == ViewStates.Gone
                                                && senderAddressView.Visibility == ViewStates.Gone
-                                               && senderCallButton.Visibility == ViewStates.Gone
-                                               && titleSenderInfoView.Visibility == ViewStates.Gone) 
+                                               && senderCallButton.Visibility == ViewStates.Gone) 
                                                ? ViewStates.Gone : ViewStates.Visible;
 
                 var recipientCompanyView = FindViewById<TextView>(Resource.Id.textViewRecipientCompany);
@@ -249,7 +248,6 @@ namespace BelvaNex
 
                 var recipientCallButton = FindViewById<Button>(Resource.Id.buttonRecipientCall);
                 recipientCallButton.Text = deliveryItem.RecipientPhone;
-                recipientCallButton.Click += ReceiverCallButton_Click;
 
                 if (Helper.IsEmptyString(deliveryItem.RecipientPhone))
                 {
@@ -264,8 +262,7 @@ namespace BelvaNex
                                                   && recipientPersonView.Visibility == ViewStates.Gone
                                                   && recipientPhoneView.Visibility == ViewStates.Gone
                                                   && recipientAddressView.Visibility == ViewStates.Gone
-                                                  && recipientCallButton.Visibility == ViewStates.Gone
-                                                  && titleRecipientInfoView.Visibility == ViewStates.Gone)
+                                                  && recipientCallButton.Visibility == ViewStates.Gone)
                                                   ? ViewStates.Gone : ViewStates.Visible;
 
                 var customerNameView = FindViewById<TextView>(Resource.Id.textViewCustomerName);

@@ -27,10 +27,9 @@ namespace BelvaNex
         {
             try
             {
-                // Every construction deletes the existing database file and copies a fresh one
-                // from the embedded template, so rows kept by an earlier instance do not survive a
-                // new DelayedSave.
-                EnsureDatabase(true);
+                // An existing database file is kept, so rows queued by an earlier instance (or an
+                // earlier start) survive a new DelayedSave.
+                EnsureDatabase();
                 _inited = true;
             }
             catch (Exception)

@@ -65,8 +65,9 @@ namespace BelvaNex
 				sender.SubTitle1Text.Text = string.Format("{0}, {1}", item.SenderStreet, item.SenderBuildingNumber);
 				if (item.PickupDate != null){
 				// For example, 5 March with time "10:30" and number "A1" gives "05.03 10:30,
-				// A1". If PickupDate is null, the second subtitle keeps its previous text.
+				// A1". If PickupDate is null, the second subtitle shows the number alone.
 				sender.SubTitle2Text.Text = string.Format("{0:00}.{1:00} {2},   {3}",item.PickupDate.Value.Day, item.PickupDate.Value.Month,item.PickupTime,item.DispatchNumber);}
+				else sender.SubTitle2Text.Text = item.DispatchNumber;
 				break;
 			case "delivery":
 				sender.TitleText.Text = item.RecipientCompany;

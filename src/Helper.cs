@@ -518,7 +518,7 @@ namespace BelvaNex
             // string and plays nothing.
             if (Uri.IsWellFormedUriString(path, UriKind.Absolute))
             {
-                Android.Net.Uri uri = new Android.Net.Uri.Builder().Path(path).Build();
+                Android.Net.Uri uri = Android.Net.Uri.Parse(path);
                 MediaPlayer mediaPlayer = new MediaPlayer();
                 mediaPlayer.SetDataSource(Android.App.Application.Context, uri);
                 mediaPlayer.Prepare();

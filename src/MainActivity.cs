@@ -94,9 +94,9 @@ namespace BelvaNex
                 intent.AddFlags(ActivityFlags.ExcludeFromRecents);
 
                 StartActivity(intent);
-                // The activity is closed after opening the download page so the courier cannot
-                // keep using a version the server requires to be upgraded.
-                Finish();
+                // The activity is closed with the exit result after opening the download page so
+                // the courier cannot keep using a version the server requires to be upgraded.
+                OnBackPressed();
             };
 
             _mainButtonNew = new MainButton(this, Resource.Id.MainActivity_NewDelivery_Root);
@@ -369,6 +369,8 @@ namespace BelvaNex
                     var pickup = DeliveryItem.RemapFromDeliveryArray(data.Pickup);
                     var delivery = DeliveryItem.RemapFromDeliveryArray(data.Delivery);
                     var complete = DeliveryItem.RemapFromDeliveryArray(data.Complete);
+                    foreach (var deliveryItem in @new.Concat(pickup).Concat(delivery).Concat(complete))
+                        deliveryItem.PrepareFilterField();
                     UpdateDataSources(@new, pickup, delivery, complete);
 
                     isNew = Helper.IsChangeDetected(newItems, _newItems, Global.Statistics.ServiceLoadCount);
@@ -472,9 +474,7 @@ namespace BelvaNex
         protected void ScheduleLoaderUpdates(long dataRefreshRate = 30000, bool isRestart = false)
         {
             // An existing alarm is kept unless a restart is requested, so repeated OnStart calls
-            // do not reset the schedule. IsAlarmSet looks up the intent with GetBroadcast while
-            // the alarm is created with GetService, so the lookup and the scheduled intent are of
-            // different kinds.
+            // do not reset the schedule.
             if (!isRestart && IsAlarmSet())
                 return;
 
@@ -494,7 +494,7 @@ namespace BelvaNex
 
         protected bool IsAlarmSet()
         {
-            return PendingIntent.GetBroadcast(this, 0, _loaderServiceIntent, Android.App.PendingIntentFlags.NoCreate) != null;
+            return PendingIntent.GetService(this, 0, _loaderServiceIntent, Android.App.PendingIntentFlags.NoCreate) != null;
         }
 
         public void PutReceivedData(bool isNewData, bool result)

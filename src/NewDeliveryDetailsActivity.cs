@@ -157,14 +157,12 @@ namespace BelvaNex
                 }
 
                 var senderHeader = FindViewById<TextView>(Resource.Id.SenderHeader);
-                // The header's own current visibility is part of the test, so a header already
-                // Gone stays Gone.
+                // The header is hidden only when every sender field and the call button are hidden.
                 senderHeader.Visibility = (company.Visibility == ViewStates.Gone)
                                             && (personName.Visibility == ViewStates.Gone)
                                             && (personPhone.Visibility == ViewStates.Gone)
                                             && (personAddress.Visibility == ViewStates.Gone)
-                                            && (phoneButton.Visibility == ViewStates.Gone)
-                                            && (senderHeader.Visibility == ViewStates.Gone) ? ViewStates.Gone : ViewStates.Visible; 
+                                            && (phoneButton.Visibility == ViewStates.Gone) ? ViewStates.Gone : ViewStates.Visible; 
                   
                 
                 // РАЗДЕЛ Получателя
@@ -205,14 +203,12 @@ namespace BelvaNex
                 }
 
                 var receiverHeader = FindViewById<TextView>(Resource.Id.ReceiverHeader);
-                // Same rule as the sender header: shown if any receiver field is visible or the
-                // header was not already hidden.
+                // Same rule as the sender header: shown if any receiver field is visible.
                 receiverHeader.Visibility = (receiverCompany.Visibility == ViewStates.Gone)
                                             && (receiverPersonName.Visibility == ViewStates.Gone)
                                             && (receiverPersonPhone.Visibility == ViewStates.Gone)
                                             && (receiverPersonAddress.Visibility == ViewStates.Gone)
-                                            && (receiverCallButton.Visibility == ViewStates.Gone)
-                                            && (receiverHeader.Visibility == ViewStates.Gone) ? ViewStates.Gone : ViewStates.Visible;
+                                            && (receiverCallButton.Visibility == ViewStates.Gone) ? ViewStates.Gone : ViewStates.Visible;
 
                 // РАЗДЕЛ Плательщика
                 var customerName = FindViewById<TextView>(Resource.Id.DeliveryDetailsCustomerOrg);

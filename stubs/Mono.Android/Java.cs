@@ -59,6 +59,11 @@ namespace Java.IO
 		public string Path { get; }
 		public string AbsolutePath { get { return System.IO.Path.GetFullPath(Path); } }
 	}
+
+	public class IOException : Exception
+	{
+		public IOException(string message) : base(message) { }
+	}
 }
 
 namespace Android.Runtime

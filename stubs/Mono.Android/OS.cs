@@ -73,15 +73,25 @@ namespace Android.Net
 	public class Uri : Java.Lang.Object
 	{
 		readonly string _s;
-		Uri(string s) { _s = s; }
+		// As on Android, the scheme is the text before the first ':', or null without one.
+		internal readonly string Scheme;
+		Uri(string s) { _s = s; var i = s.IndexOf(':'); Scheme = i < 0 ? null : s.Substring(0, i); }
 		public static Uri Parse(string uriString) { return new Uri(uriString); }
 		public override string ToString() { return _s; }
 
+		// A Uri of a path alone: no scheme, and every character but '/' and the unreserved ones
+		// (letters, digits and _-!.~'()*) percent-encoded from its UTF-8 bytes, as Uri.encode does.
 		public class Builder : Java.Lang.Object
 		{
 			string _path = "";
 			public Builder Path(string path) { _path = path; return this; }
-			public Uri Build() { return new Uri(_path); }
+			public Uri Build()
+			{
+				var encoded = new System.Text.StringBuilder();
+				foreach (var b in System.Text.Encoding.UTF8.GetBytes(_path))
+					encoded.Append(b < 128 && (char.IsLetterOrDigit((char)b) || "/_-!.~'()*".IndexOf((char)b) >= 0) ? ((char)b).ToString() : "%" + b.ToString("X2"));
+				return new Uri(encoded.ToString());
+			}
 		}
 	}
 }
@@ -252,16 +262,18 @@ namespace Android.Media
 	public class MediaPlayer : Java.Lang.Object
 	{
 		string _source;
-		bool _prepared, _playing;
+		bool _prepared, _playing, _isFile;
 
 		public static MediaPlayer Create(Context context, int resid)
 		{
 			return new MediaPlayer { _source = "raw/" + Dev.Res.Name("Raw", resid), _prepared = true };
 		}
-		public void SetDataSource(Context context, Net.Uri uri) { _source = uri.ToString(); }
+		// A Uri without a scheme is read as a file path, as Android does.
+		public void SetDataSource(Context context, Net.Uri uri) { _source = uri.ToString(); _isFile = uri.Scheme == null; }
 		public void Prepare()
 		{
 			if (_source == null) throw new InvalidOperationException("IllegalStateException: no data source");
+			if (_isFile && !System.IO.File.Exists(_source)) throw new Java.IO.IOException("Prepare failed.: status=0x1");
 			_prepared = true;
 		}
 		public void Start()

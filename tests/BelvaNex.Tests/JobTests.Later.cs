@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 using Xunit;
@@ -35,14 +36,16 @@ namespace BelvaNex.Tests
 		[Fact]
 		public void Job09_HandOverDetailsAreQueuedShownAndSent()
 		{
-			using (var run = new AppRun())
+			using (var run = new AppRun(editData: json => NoSender(json, "СЕ-100239")))
 			{
 				LoadDone(run);
 				Until(run, "MainActivity_Completed_Root");
 				var screen = run.Run("tap MainActivity_Completed_Root", "type SearchFilterTextBox 100239", "screen");
 				Assert.Contains("СЕ-100239", screen);
 				Assert.DoesNotContain("СЕ-100238", screen);
-				Assert.Contains("textViewDispatchNumber TextView \"СЕ-100239\"", run.Run("item 0", "screen"));
+				screen = run.Run("item 0", "screen");
+				Assert.Contains("textViewDispatchNumber TextView \"СЕ-100239\"", screen);
+				Assert.DoesNotContain("titleSenderInfo", screen);
 				run.Run("menu Занести данные", "tap recipientCompanyNameButton", "type #12 ООО Тест", "button positive",
 					"tap recipientFullNameButton", "type #12 Я", "button positive", "tap recipientPositionButton", "type #12 Кладовщик", "button positive",
 					"tap recipientDateButton", "date 5.4.2024", "button positive", "tap recipientTimeButton", "time 9:05", "button positive");
@@ -50,6 +53,8 @@ namespace BelvaNex.Tests
 				Assert.Contains("== CompletedDeliveryDetailsEditorActivity", screen);
 				Assert.Contains("минимум 2 символа", screen);
 				Assert.Contains("== CompletedDeliveryDetailsActivity", run.Run("button positive", "tap recipientFullNameButton", "type #12 Петров Пётр", "button positive", "back", "screen"));
+				// After a trip through the editor one tap still dials once.
+				Assert.Single(Regex.Matches(run.Run("tap buttonRecipientCall", "screen"), "tel:"));
 				// The list marks the saved row at once (СЕ-100241 came saved from the server).
 				Assert.Equal(2, Regex.Matches(run.Run("back", "screen"), "background=green_vertical_border").Count);
 				screen = run.Run("item 1", "menu Занести данные", "screen");
@@ -134,13 +139,17 @@ namespace BelvaNex.Tests
 		[Fact]
 		public void Job13_NewerServerVersionShowsTheUpgradePanel()
 		{
-			using (var run = new AppRun(editData: json => json.Replace("\"Version\": {\"Code\": 1, \"Name\": \"1.0\"}", "\"Version\": {\"Code\": 11, \"Name\": \"1.1\"}")))
+			using (var run = new AppRun(signedIn: false, editData: json => json.Replace("\"Version\": {\"Code\": 1, \"Name\": \"1.0\"}", "\"Version\": {\"Code\": 11, \"Name\": \"1.1\"}")))
 			{
+				// On the sign-in path the screen's exit result must close AuthActivity too.
+				run.Run(Pref("0", "ivanov").Concat(Pref("1", "12345")).Concat(Pref("2", run.Url)).Concat(new[] { "back" }).ToArray());
 				var screen = Until(run, "Текущая версия: 1.0");
 				Assert.Contains("Новая версия: 1.1", screen);
 				screen = run.Run("tap MainActivity_Upgrade_DownloadButton", "screen");
 				Assert.Contains("intent: android.intent.action.VIEW http://courier.example/download", screen);
+				Assert.Contains("AuthActivity finished", screen);
 				Assert.Contains("== (home screen)", screen);
+				Assert.Single(Regex.Matches(run.ServerLog.ToString(), "LogIn \\[ivanov\\]"));
 			}
 		}
 

@@ -30,6 +30,12 @@ namespace BelvaNex.Tests
 
 		static string[] Pref(string key, string text) { return new[] { "item " + key, "type edit " + text, "button positive" }; }
 
+		// The server's data with the named delivery's sender company, person, phone and address left out.
+		static string NoSender(string json, string dispatchNumber)
+		{
+			return new Regex("(" + dispatchNumber + "\".*?)\"SenderCompany\": \"[^\"]*\", \"SenderContactPerson\": \"[^\"]*\", \"SenderPhone\": \"[^\"]*\", \"SenderAddress\": \"[^\"]*\", ").Replace(json, "$1", 1);
+		}
+
 		[Fact]
 		public void Job01_StartRoutesByTheSavedSignIn()
 		{
@@ -123,7 +129,7 @@ namespace BelvaNex.Tests
 		[Fact]
 		public void Job06_NewDeliveriesGoToWorkOnBack()
 		{
-			using (var run = new AppRun())
+			using (var run = new AppRun(editData: json => NoSender(json, "СЕ-100232")))
 			{
 				Loaded(run);
 				var screen = run.Run("tap MainActivity_NewDelivery_Root", "screen");
@@ -131,6 +137,7 @@ namespace BelvaNex.Tests
 				screen = run.Run("item 1", "screen");
 				Assert.Contains("DeliveryDetailsReceiverCompany TextView \"АО «Вектор»\"", screen);
 				Assert.DoesNotContain("CommentsHeader", screen);
+				Assert.DoesNotContain("SenderHeader", screen);
 				Assert.DoesNotContain("DeliveryDetailsCustomerCategory", screen);
 				screen = run.Run("back", "back", "screen");
 				Assert.Contains("ActionNewToWork [ivanov] at", run.ServerLog.ToString());
@@ -143,10 +150,12 @@ namespace BelvaNex.Tests
 		[Fact]
 		public void Job07_PickupListTicksAndPicksUp()
 		{
-			using (var run = new AppRun())
+			// СЕ-100235 without a pickup date: its row shows its own number, not a recycled row's.
+			using (var run = new AppRun(editData: json => json.Replace("\"PickupDate\": \"2024-03-11T00:00:00\", \"PickupTime\": \"10:00-13:00\", \"DeadlineReportDate\": \"2024-03-11T19:00:00\", \"Comments\": \"Хрупкое\"", "\"Comments\": \"Хрупкое\"")))
 			{
 				Loaded(run);
-				var screen = run.Run("tap MainActivity_Pickup_Root", "type SearchFilterTextBox сибирь", "screen");
+				// Обновить's load must prepare the rows for the filter as the background load does.
+				var screen = run.Run("menu Обновить", "tap MainActivity_Pickup_Root", "type SearchFilterTextBox сибирь", "screen");
 				Assert.Contains("СЕ-100235", screen);
 				Assert.DoesNotContain("СЕ-100234", screen);
 				screen = run.Run("type SearchFilterTextBox ", "menu Выбрать сканером", "scan 2000000100234", "screen");

@@ -253,7 +253,8 @@ namespace BelvaNex.Tests
 			ds.RegisterDelayedSave(new ExecutedDetailsData { DeliveryID = d1, Mode = 2, RecipientCompanyName = "C1", RecipientFullName = "N1", RecipientPosition = "P1", RecipientDateTime = new DateTime(2024, 3, 6, 10, 0, 0) });
 			ds.RegisterDelayedSave(new ExecutedDetailsData { DeliveryID = d1, Mode = 2, RecipientCompanyName = "C2", RecipientFullName = "N2", RecipientPosition = "P2", RecipientDateTime = new DateTime(2024, 3, 7, 11, 30, 0) });
 			ds.RegisterDelayedSave(new ExecutedDetailsData { DeliveryID = d2, Mode = 1, SenderDateTime = new DateTime(2024, 3, 5, 9, 5, 0) });
-			var cached = ds.GetCachedData(d1);
+			// A DelayedSave made again (as at the next start) keeps the rows queued before.
+			var cached = new DelayedSave().GetCachedData(d1);
 			var r = new List<string> { cached.RecipientFullName + " " + D(cached.RecipientDateTime) + " " + (ds.GetCachedData(Guid.NewGuid().ToString()) == null) };
 			var items = new[] { new DeliveryItem { DeliveryID = new Guid(d1), RecipientFullName = "old" }, new DeliveryItem { DeliveryID = new Guid(d2) }, new DeliveryItem { DeliveryID = Guid.NewGuid(), RecipientFullName = "keep" } };
 			r.Add(string.Join(",", ds.GetSaveMergedDeliveryItems(items).Select(Show)) + " " + items[0].RecipientFullName);
