@@ -7,7 +7,7 @@ using Android.OS;
 namespace BelvaNex
 {
     /// <summary>
-    /// Appends timestamped lines to CELog.txt under the data directory; each write is flushed so
+    /// Appends timestamped lines to CELog.txt in the app's own data folder; each write is flushed so
     /// entries survive a crash.
     /// </summary>
     public class AndroidLogger : IDisposable
@@ -16,7 +16,7 @@ namespace BelvaNex
 
         public AndroidLogger()
         {
-            string path = Path.Combine(Android.OS.Environment.DataDirectory.Path, "CELog.txt");
+            string path = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "CELog.txt");
             // Appends when the file exists, otherwise creates it.
             _writer = new StreamWriter(path, File.Exists(path));
         }

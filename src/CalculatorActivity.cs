@@ -69,11 +69,10 @@ namespace BelvaNex
 
             this._mainButtonCityFrom = new CitySelectorMainButton(this, Resource.Id.button_city_from);
             this._mainButtonCityFrom.SetImageResource(Resource.Id.calculator_ideograms_image, Resource.Drawable.from_3D);
-            // Pre-fills the origin with the courier's city; GetDbCityById is assumed to find it,
-            // since its result is not null-checked here.
-            if (Global.CourierCityId != null)
+            // Pre-fills the origin with the courier's city when the local database holds it.
+            CityInfo city = Global.CourierCityId != null ? Global.Db.GetDbCityById(Global.CourierCityId.ToString(), true) : null;
+            if (city != null)
             {
-                CityInfo city = Global.Db.GetDbCityById(Global.CourierCityId.ToString(), true);
                 this._mainButtonCityFrom.CityId = city.Id;
                 this._mainButtonCityFrom.SetText(Resource.Id.Int_Text1, city.Name);
                 _mainButtonCityFrom.SetText(Resource.Id.Int_Text2, string.Format("{0}, {1}", city.Country, city.Region));
@@ -220,11 +219,11 @@ namespace BelvaNex
             }
             finally
             {
-                // The finally hides the progress dialog on every path, including success and
+                // The finally dismisses the progress dialog on every path, including success and
                 // error.
                 this.RunOnUiThread(() =>
                 {
-                    this._progressDialogObject.Hide();
+                    this._progressDialogObject.Dismiss();
                 });
             }
         }

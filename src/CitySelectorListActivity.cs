@@ -47,13 +47,13 @@ namespace BelvaNex
             this.SetContentView(Resource.Layout.CitySelectorLayoutList);
 
             this._type = this.Intent.GetStringExtra("Type");
-            // Reuses the adapter kept across a configuration change so the list is not reloaded
-            // from the database.
+            // Reuses the rows of the adapter kept across a configuration change so the list is not
+            // reloaded from the database; the new adapter holds this activity, not the destroyed one.
             var adapter = this.LastNonConfigurationInstance as CitySelectorListAdapter;
 
             if (adapter != null)
             {
-                this._adapter = adapter;
+                this._adapter = new CitySelectorListAdapter(this, Enumerable.Range(0, adapter.Count).Select(adapter.GetItem).ToList(), this._type);
             }
             else
             {

@@ -441,8 +441,8 @@ namespace BelvaNex
 
         /// <summary>
         /// Always reports Result.Ok, even when nothing was edited. In that case only DeliveryID and
-        /// Mode are returned. _item must already be set, which needs a successful lookup in
-        /// OnResume.
+        /// Mode are returned. DeliveryID comes from the "ItemID" extra, so it is sent even when
+        /// OnResume found no matching item.
         /// </summary>
         public override void OnBackPressed()
         {
@@ -471,7 +471,7 @@ namespace BelvaNex
                 intent.PutExtra("RecipientDateTime", Helper.SerializeDateTime(_item.RecipientDateTime));
             }
 
-            intent.PutExtra("DeliveryID", _item.DeliveryID.ToString());
+            intent.PutExtra("DeliveryID", new Guid(_deliveryId).ToString());
             // Sent so the receiver knows which field groups are present in this result.
             intent.PutExtra("Mode", _mode);
 

@@ -363,9 +363,9 @@ namespace BelvaNex
 
         private void RecipientCompanyNameSelected(object s, DialogClickEventArgs e)
         {
-            // Whatever is typed replaces the caption, including an empty string. An empty caption
-            // is not the placeholder, so the checks against the placeholder do not catch it.
-            _recipientCompanyNameButton.Text = _showRecipientCompanyNameInnerText.Text;
+            // Whatever is typed replaces the caption; an empty value puts the placeholder back, so
+            // the checks against the placeholder catch it.
+            _recipientCompanyNameButton.Text = string.IsNullOrEmpty(_showRecipientCompanyNameInnerText.Text) ? DefaultValue : _showRecipientCompanyNameInnerText.Text;
         }
 
         private void RecipientCompanyNameCanceled(object s, DialogClickEventArgs e) { }
@@ -437,7 +437,7 @@ namespace BelvaNex
 
         private void RecipientPositionSelected(object s, DialogClickEventArgs e)
         {
-            _recipientPositionButton.Text = _showRecipientPositionInnerText.Text;
+            _recipientPositionButton.Text = string.IsNullOrEmpty(_showRecipientPositionInnerText.Text) ? DefaultValue : _showRecipientPositionInnerText.Text;
         }
 
         private void RecipientPositionCanceled(object s, DialogClickEventArgs e) { }
@@ -674,7 +674,7 @@ namespace BelvaNex
                 try
                 {
                     // Reading Result can throw when the call failed on the server side. Any such
-                    // failure is treated as a null result, and the code takes the success branch.
+                    // failure is treated as a null result, which is reported as an error below.
                     result = e.Result;
                 }
                 catch
@@ -682,9 +682,9 @@ namespace BelvaNex
                     result = null;
                 }
 
-                // A non-empty ErrorMessage is reported to the user as a network problem. The
-                // screen stays open and the local item is left unchanged.
-                if (result != null && !string.IsNullOrEmpty(result.ErrorMessage))
+                // A missing result or a non-empty ErrorMessage is reported to the user as a network
+                // problem. The screen stays open and the local item is left unchanged.
+                if (result == null || !string.IsNullOrEmpty(result.ErrorMessage))
                 {
                     // The completion event may arrive off the UI thread, so all dialog and view
                     // work is marshalled through RunOnUiThread.

@@ -45,10 +45,11 @@ namespace BelvaNex
         {
             // Подготавливаем список
             var _listItems = Global.DelayedSave.GetSaveMergedDeliveryItems(Global.CompleteItems);
-            // A new adapter replaces the old one, so a filter already applied is not re-applied to
-            // the new list.
+            // A new adapter replaces the old one, so the text in the filter box is applied to it
+            // again.
             _adapter = new CompletedDeliveryListAdapter(this, _listItems);
             ListAdapter= _adapter;
+            _adapter.Filter.InvokeFilter(_filterText.Text);
 
             base.OnResume();
         }
@@ -60,9 +61,9 @@ namespace BelvaNex
         void FilterText_TextChanged(object sender, Android.Text.TextChangedEventArgs e)
         {
             var f = sender as EditText;
-            if (f != null)
+            // Text restored before the first OnResume finds no adapter yet; OnResume applies it.
+            if (f != null && _adapter != null)
             {
-                // If text changes before the first OnResume, _adapter is still null at this point.
                 _adapter.Filter.InvokeFilter(f.Text);
             }
         }

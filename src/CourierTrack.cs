@@ -66,7 +66,7 @@ namespace BelvaNex
         {
             lock(_syncObject)
             {
-                // Reuses the previous serialization until a point is added.
+                // Reuses the previous serialization until a point is added or sent points are removed.
                 if (_isChanged)
                 {
                     _serializedData = SerializeArray(_track.ToArray());
@@ -201,6 +201,7 @@ namespace BelvaNex
 					{
 						_track.Remove(item);
 					}
+					_isChanged = true;
 					_startUploadIndex = 0;
 					_stopUploadIndex = 0;
 				}

@@ -3,30 +3,22 @@ using System;
 namespace BelvaNex
 {
     /// <summary>
-    /// Every field is marked NonSerialized, so binary serialization of this class carries no point
-    /// data; SerializeTrack writes the fields itself.
+    /// Binary serialization of this class carries every field (CourierTrack.PrepareData);
+    /// SerializeTrack writes the fields itself.
     /// </summary>
     [Serializable]
 	public class CourierTrackPoint
 	{
-        [NonSerialized]
         private readonly double _latitude;
-        [NonSerialized]
         private readonly double _longitude;
-        [NonSerialized]
 		private readonly long _unixTime;
-        [NonSerialized]
 		private readonly float _accuracy;
         /// <summary>
         /// Not readonly because the track assigns the sequence number after construction.
         /// </summary>
-        [NonSerialized]
 		private long _index;
-        [NonSerialized]
         private readonly double _speed;
-        [NonSerialized]
         private readonly int _battery;
-        [NonSerialized]
         private readonly int _networkSignal;
         
         public CourierTrackPoint(double latitude, double longitude, long unixTime, float accuracy, double speed, int battery, int networkSignal)

@@ -56,7 +56,7 @@ namespace BelvaNex
             {
                 // The template is copied only when no file exists, so an existing database is kept
                 // unless a recreate was asked for.
-                Stream stream = GetEmbeddedResourceStream("delayedsave.db");
+                using (Stream stream = GetEmbeddedResourceStream("delayedsave.db"))
                 using (FileStream fileStream = File.OpenWrite(dbFilePath))
                     stream.CopyTo(fileStream);
             }
@@ -393,9 +393,9 @@ namespace BelvaNex
                 cnn.Open();
                 using (SqliteCommand command = GetCommand(cnn))
                 {
-                    // Every stored row for each listed delivery is read, not only the latest. Each
-                    // row overwrites the clone's fields, so the row read last stays.
-                    command.CommandText = string.Format("SELECT * FROM DeliveryData WHERE DeliveryID IN({0})", GetCommaSeparatedIds(items));
+                    // Every stored row for each listed delivery is read, not only the latest, in
+                    // save order. Each row overwrites the clone's fields, so the latest save stays.
+                    command.CommandText = string.Format("SELECT * FROM DeliveryData WHERE DeliveryID IN({0}) ORDER BY SystemConcurrentCode", GetCommaSeparatedIds(items));
                     using (SqliteDataReader rd = command.ExecuteReader())
                     {
                         while (rd.Read())
@@ -437,11 +437,11 @@ namespace BelvaNex
                 cnn.Open();
                 using (SqliteCommand command = GetCommand(cnn))
                 {
-                    command.CommandText = "SELECT * FROM DeliveryData WHERE DeliveryID=@DeliveryID";
+                    command.CommandText = "SELECT * FROM DeliveryData WHERE DeliveryID=@DeliveryID ORDER BY SystemConcurrentCode";
                     command.Parameters.AddWithValue("DeliveryID", item.DeliveryID.ToString());
                     using (SqliteDataReader rd = command.ExecuteReader())
                     {
-                        // Every row is applied in stored order, so the latest save stays, as in the list merge above.
+                        // Every row is applied in save order, so the latest save stays, as in the list merge above.
                         while (rd.Read() && result != null)
                         {
                             int ordinal = rd.GetOrdinal("RecipientCompanyName");

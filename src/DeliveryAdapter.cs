@@ -51,8 +51,8 @@ namespace BelvaNex
 		}
 
 		/// <summary>
-		/// Builds or recycles a row; the checked state lives in the background view's tag, not in
-		/// the item.
+		/// Builds or recycles a row; the checked state is kept on the item and copied into the
+		/// background view's tag.
 		/// </summary>
 		public override View GetView(int position, View convertView, ViewGroup parent)
 		{
@@ -62,13 +62,12 @@ namespace BelvaNex
 
 			if(view == null)
 			{
-				// Touch handlers and tags are attached only when a row is inflated, so a recycled
-				// row keeps the position it was first created for.
+				// Touch handlers are attached only when a row is inflated; a recycled row gets new
+				// tags for its current position below.
 				view = _context.LayoutInflater.Inflate (Resource.Layout.deliveryitem, parent, false);
 
-				// A new row always starts unchecked and unpressed, so the checked branch below is
-				// never taken here.
-				ObjectState state = new ObjectState(false, false, position);
+				// A new row starts unpressed, with the item's own check state.
+				ObjectState state = new ObjectState(deliveryItem.IsCheck, false, position);
 
 				View backgroundView = view.FindViewById (Resource.Id.BackgroundView);
 				backgroundView.Touch += BackgroundView_Touch;
@@ -99,9 +98,10 @@ namespace BelvaNex
 				ImageView checkImage = view.FindViewById<ImageView> (Resource.Id.CheckImage);
 				ImageView directionImage = backgroundView.FindViewById<ImageView> (Resource.Id.DirectionImage);
 				TextView titleText = backgroundView.FindViewById<TextView> (Resource.Id.DispatchNumber);
-				// A recycled row shows the checked state stored in its tag, which belongs to the
-				// row view rather than to this item.
-				ObjectState state = backgroundView.Tag as ObjectState;
+				// A recycled row takes this item's position and check state into its tags.
+				ObjectState state = new ObjectState(deliveryItem.IsCheck, false, position);
+				backgroundView.Tag = state;
+				checkImage.Tag = position;
 
 				titleText.Text = deliveryItem.DispatchNumber;
 
@@ -179,6 +179,7 @@ namespace BelvaNex
 								// Checking is toggled only on release, and the pressed look from
 								// the down event is replaced by the new state.
 								state.IsChecked = !state.IsChecked;
+								this._items[state.Position].IsCheck = state.IsChecked;
 
 								if (state.IsChecked) 
 								{

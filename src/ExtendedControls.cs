@@ -76,7 +76,11 @@ namespace BelvaNex
 				break;
 			}
 
+			// Set while _isBinding holds, so the change handler raises nothing for an item that was
+			// only shown, not tapped.
+			_isBinding = true;
 			sender.CheckBox.Checked = item.IsCheck;
+			_isBinding = false;
 			if (item.IsCheck) {
 				sender.Background.SetBackgroundColor (new Color (255, 255, 255));
 				sender.TitleText.SetTextColor (new Color (0, 0, 0));
@@ -95,6 +99,7 @@ namespace BelvaNex
 		private readonly SuperDeliveryListAdapterFilter _filter;
 		private readonly string _actionType;
 		private AnimationDrawable _aniArrow;
+		private bool _isBinding;
 
 		// Обновление источника данных после фильтрации
 		protected void FilterUpdateDataSource(List<DeliveryItem> filteredList)
@@ -237,7 +242,7 @@ namespace BelvaNex
 						// The tag is replaced each time a recycled row is rebound, so the handler
 						// always acts on the item currently shown, not the one the row was first
 						// inflated for.
-						if( viewHolder.CheckBox.Tag as JavaLangMapper<DeliveryItem> != null)
+						if(!_isBinding && viewHolder.CheckBox.Tag as JavaLangMapper<DeliveryItem> != null)
 						{
 							var chItem = (viewHolder.CheckBox.Tag as JavaLangMapper<DeliveryItem>).Value;
 							var stateItem = Global.DefferedSave.GetDeliveryState(chItem.DeliveryID.ToString());

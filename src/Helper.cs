@@ -99,6 +99,7 @@ namespace BelvaNex
             if (mainContext != null)
             {
                 MediaPlayer mediaPlayer = MediaPlayer.Create(mainContext, Resource.Raw.Notify);
+                mediaPlayer.Completion += (sender, e) => mediaPlayer.Release();
                 mediaPlayer.Start();
             }
         }

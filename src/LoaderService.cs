@@ -73,12 +73,12 @@ namespace BelvaNex
 
             if (!_isLoadingError)
             {
-                if (_lastServiceResult.CitiesUpdates != null)
+                if (_lastServiceResult != null && _lastServiceResult.CitiesUpdates != null)
                 {
                     Global.Db.UpdateCityCache(_lastServiceResult.CitiesUpdates);
                 }
 
-                if (!Global.IsReasonListLoaded && _lastServiceResult.Reasons != null && _lastServiceResult.Reasons.Any())
+                if (!Global.IsReasonListLoaded && _lastServiceResult != null && _lastServiceResult.Reasons != null && _lastServiceResult.Reasons.Any())
                 {
                     Global.Db.UpdateReasonsList(_lastServiceResult.Reasons);
                     Global.IsReasonListLoaded = true;

@@ -75,7 +75,7 @@ namespace BelvaNex
 			if (!File.Exists(dbPath))
 			{
 				//Получаем ресурс с образцом БД
-				var stream = GetEmbeddedResourceStream("log.db");
+				using (var stream = GetEmbeddedResourceStream("log.db"))
 				//Записываем содержимое в файл БД
 				using (var streamWriter = File.OpenWrite(dbPath))
 				{
@@ -210,8 +210,8 @@ namespace BelvaNex
 		{
 			// Frame 1 is the caller of this method, so the context names the caller's file and
 			// method; wrapping this call in another method shifts it.
-			var stack = new StackFrame(1);
-			var fileName = stack.GetFileName();
+			var stack = new StackFrame(1, true);
+			var fileName = Path.GetFileName(stack.GetFileName());
 			if (string.IsNullOrEmpty(fileName))
 				fileName = "<no file name>";
 

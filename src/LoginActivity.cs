@@ -47,27 +47,32 @@ namespace BelvaNex
 		void ws_LogInCompleted (object sender, LogInCompletedEventArgs e)
 		{
 			// Read on the service callback thread before switching to the UI thread; only UI work
-			// goes inside RunOnUiThread.
-			bool isCorrect = e.Result.IsCorrect;
+			// goes inside RunOnUiThread. A failed call throws on reading Result and leaves null.
+			bool? isCorrect;
+			try { isCorrect = e.Result.IsCorrect; } catch { isCorrect = null; }
 			RunOnUiThread( () => {
 				
 				var button = FindViewById<Button>( Resource.Id.LoginButton );
 				button.Enabled = true;
-				_loginProgressDialog.Hide();
+				_loginProgressDialog.Dismiss();
 
-				if (isCorrect)
+				if (isCorrect == true)
 				{
 					Global.IsAuthenticated = true;
 					Global.AuthLogin = _login.Text;
 					Global.AuthPassword = _password.Text;
-					// Put on this activity's own Intent, so only a caller that reads it back sees
-					// the flag.
+					// Put on this activity's own Intent, which goes back as the Ok result.
 					Intent.PutExtra("IsAuthenticated", Global.IsAuthenticated);
+					SetResult(Result.Ok, Intent);
 					Finish();
+				}
+				else if (isCorrect == false)
+				{
+					Toast.MakeText(this, "Вы ввели неверный номер и/или пароль!", ToastLength.Short).Show();
 				}
 				else
 				{
-					Toast.MakeText(this, "Вы ввели неверный номер и/или пароль!", ToastLength.Short).Show();
+					Toast.MakeText(this, "Сервис временно недоступен.", ToastLength.Short).Show();
 				}
 				
 			});

@@ -149,11 +149,7 @@ namespace BelvaNex
 
             _lastLoadDateTime = FindViewById<TextView>(Resource.Id.MainActivity_LastLoadDateTime);
 
-            App.Current.LocationServiceConnected +=
-                delegate
-                {
-                    App.Current.LocationService.LocationChanged += HandleLocationChanged;
-                };
+            App.Current.LocationServiceConnected += Current_LocationServiceConnected;
 
             // Counts start from the lists already held in Global, so the screen is filled before
             // the loader delivers anything.
@@ -191,8 +187,16 @@ namespace BelvaNex
             // Unsubscribes from the application-wide event so the App object does not keep this
             // destroyed activity alive and call into its views.
             App.Current.MainLocationProviderStateChanged -= Current_MainLocationProviderStateChanged;
+            App.Current.LocationServiceConnected -= Current_LocationServiceConnected;
+            if (App.Current.LocationService != null)
+                App.Current.LocationService.LocationChanged -= HandleLocationChanged;
 
             base.OnDestroy();
+        }
+
+        private void Current_LocationServiceConnected(object sender, LocationServiceConnectedEventArgs e)
+        {
+            App.Current.LocationService.LocationChanged += HandleLocationChanged;
         }
 
         private void Current_MainLocationProviderStateChanged(object sender, MainLocationProviderStateArgs e)
@@ -386,7 +390,7 @@ namespace BelvaNex
                     // The result flag is always true here, so the upgrade check and count refresh
                     // run even when loading failed and data is null.
                     UpdateButtonInfo(isNew, true);
-                    _progressDialogObject.Hide();
+                    _progressDialogObject.Dismiss();
                 });
             }
         }
@@ -411,9 +415,9 @@ namespace BelvaNex
         {
             base.OnStop();
 
-            // Unbinding is done only if the connection reported success, because unbinding a
-            // connection that never bound would fail.
-            if (_isBound)
+            // The connection made in OnStart is unbound whether or not the service has connected
+            // yet, so the next OnStart does not leave a second binding open.
+            if (_loaderServiceConnection != null)
             {
                 UnbindService(_loaderServiceConnection);
                 _isBound = false;
@@ -529,15 +533,16 @@ namespace BelvaNex
         private void LocationProviderUiStateChange(bool isProviderEnabled, string provider)
         {
             // With location off, all main buttons and the last-load label are hidden and only the
-            // problem panel is shown.
+            // problem panel is shown. A required upgrade keeps the main buttons hidden.
             var elementsVisibility = isProviderEnabled ? ViewStates.Visible : ViewStates.Gone;
             var locationProviderProblemVisibility = isProviderEnabled ? ViewStates.Gone : ViewStates.Visible;
+            var buttonsVisibility = Global.IsAppVersionMustUpgrade() ? ViewStates.Gone : elementsVisibility;
 
-            _mainButtonNew.Visibility = elementsVisibility;
-            _mainButtonPiсkup.Visibility = elementsVisibility;
-            _mainButtonDelivery.Visibility = elementsVisibility;
-            _mainButtonCompleted.Visibility = elementsVisibility;
-            _mainButtonCalc.Visibility = elementsVisibility;
+            _mainButtonNew.Visibility = buttonsVisibility;
+            _mainButtonPiсkup.Visibility = buttonsVisibility;
+            _mainButtonDelivery.Visibility = buttonsVisibility;
+            _mainButtonCompleted.Visibility = buttonsVisibility;
+            _mainButtonCalc.Visibility = buttonsVisibility;
 
             _lastLoadDateTime.Visibility = elementsVisibility;
 

@@ -101,7 +101,7 @@ namespace BelvaNex
             {
                 RunOnUiThread(() =>
                 {
-                    _progressDialogObject.Hide();
+                    _progressDialogObject.Dismiss();
                     SetResult(Result.Ok);
                     Finish();
                 });
@@ -110,7 +110,7 @@ namespace BelvaNex
             {
                 RunOnUiThread(() =>
                 {
-                    _progressDialogObject.Hide();
+                    _progressDialogObject.Dismiss();
                     Helper.OkDialog(this, "Ошибка", "Обработка данных завершилась с ошибками", (s, e) =>
                     {
                         _progressDialogObject.Hide();

@@ -80,6 +80,7 @@ namespace BelvaNex
 				// Both the row view and its background layout carry the holder, so either can find
 				// the current reason.
 				view.Tag = viewHolder;
+				viewHolder.Background.Tag = viewHolder;
 			}
 			else 
 			{

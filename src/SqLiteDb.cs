@@ -99,7 +99,7 @@ namespace BelvaNex
 				Global.Logger.LogMessage("Получение потока новой БД из ресурса");
 				// The manifest name is "BelvaNex.Resources.Embedded." plus the key. If the
 				// resource is absent the stream is null and CopyTo throws.
-				var dbStream = GetEmbeddedResourceStream("zalvitro.db");
+				using (var dbStream = GetEmbeddedResourceStream("zalvitro.db"))
 				using (FileStream fileStream = File.OpenWrite(filePath))
 				{
 					// Logs the length of the freshly opened target file, not of the template

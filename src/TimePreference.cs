@@ -10,7 +10,7 @@ using System;
 
 namespace BelvaNex
 {
-    [Register("android/preference/TimeDialogPreference", DoNotGenerateAcw = true)]
+    [Register("android/preference/TimeDialogPreference")]
     public sealed class TimePreference : DialogPreference
     {
         private int _lastHour;

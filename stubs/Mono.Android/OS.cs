@@ -264,6 +264,9 @@ namespace Android.Media
 		string _source;
 		bool _prepared, _playing, _isFile;
 
+		// Raised on the main thread when playback ends; the device's sounds take no time.
+		public event EventHandler Completion;
+
 		public static MediaPlayer Create(Context context, int resid)
 		{
 			return new MediaPlayer { _source = "raw/" + Dev.Res.Name("Raw", resid), _prepared = true };
@@ -281,6 +284,7 @@ namespace Android.Media
 			if (!_prepared) throw new InvalidOperationException("IllegalStateException: not prepared");
 			_playing = true;
 			Dev.Event("sound: " + _source);
+			Dev.Post(() => { if (_playing) { _playing = false; Completion?.Invoke(this, EventArgs.Empty); } });
 		}
 		public void Stop()
 		{

@@ -40,7 +40,9 @@ namespace BelvaNex.Tests
 			{
 				LoadDone(run);
 				Until(run, "MainActivity_Completed_Root");
-				var screen = run.Run("tap MainActivity_Completed_Root", "type SearchFilterTextBox 100239", "screen");
+				// The filter holds when the phone is turned.
+				var screen = run.Run("tap MainActivity_Completed_Root", "type SearchFilterTextBox 100239", "rotate", "screen");
+				Assert.DoesNotContain("CRASH", screen);
 				Assert.Contains("СЕ-100239", screen);
 				Assert.DoesNotContain("СЕ-100238", screen);
 				screen = run.Run("item 0", "screen");
@@ -55,13 +57,18 @@ namespace BelvaNex.Tests
 				Assert.Contains("== CompletedDeliveryDetailsActivity", run.Run("button positive", "tap recipientFullNameButton", "type #12 Петров Пётр", "button positive", "back", "screen"));
 				// After a trip through the editor one tap still dials once.
 				Assert.Single(Regex.Matches(run.Run("tap buttonRecipientCall", "screen"), "tel:"));
-				// The list marks the saved row at once (СЕ-100241 came saved from the server).
-				Assert.Equal(2, Regex.Matches(run.Run("back", "screen"), "background=green_vertical_border").Count);
+				// Back on the list the filter still holds; the list marks the saved row at once (СЕ-100241 came saved from the server).
+				Assert.DoesNotContain("СЕ-100238", run.Run("back", "screen"));
+				Assert.Equal(2, Regex.Matches(run.Run("type SearchFilterTextBox ", "screen"), "background=green_vertical_border").Count);
 				screen = run.Run("item 1", "menu Занести данные", "screen");
 				Assert.Contains("saving TextView \"В процессе сохранения ...\"", screen);
 				Assert.Contains("recipientFullNameButton Button \"Петров Пётр\"", screen);
 				Poll(run, () => run.ServerLog.ToString().Contains("saves 1 confirmed (СЕ-100239 recipient ООО Тест / Петров Пётр / Кладовщик 05.04.2024 09:05)"));
 				Poll(run, () => run.Call(() => Global.DelayedSave.GetCachedData("ca02135e-92b1-43f2-8ede-0d7ac3baea9e") == null));
+				// Details of a delivery no longer in the list close on Back.
+				run.Call(() => { var i = new Android.Content.Intent(Android.App.Application.Context, typeof(CompletedDeliveryDetailsActivity)).AddFlags(Android.Content.ActivityFlags.NewTask);
+					Android.App.Application.Context.StartActivity(i.PutExtra("ItemID", Guid.NewGuid().ToString())); return 0; });
+				Assert.DoesNotContain("CRASH", run.Run("back", "screen"));
 			}
 		}
 
@@ -145,6 +152,11 @@ namespace BelvaNex.Tests
 				run.Run(Pref("0", "ivanov").Concat(Pref("1", "12345")).Concat(Pref("2", run.Url)).Concat(new[] { "back" }).ToArray());
 				var screen = Until(run, "Текущая версия: 1.0");
 				Assert.Contains("Новая версия: 1.1", screen);
+				// The provider turned off and on again leaves the main buttons hidden.
+				run.Run("gps off");
+				Until(run, "отключено позиционирование");
+				run.Run("gps on");
+				Assert.DoesNotContain("MainActivity_NewDelivery_Root", Settle(run, s => !s.Contains("отключено позиционирование")));
 				screen = run.Run("tap MainActivity_Upgrade_DownloadButton", "screen");
 				Assert.Contains("intent: android.intent.action.VIEW http://courier.example/download", screen);
 				Assert.Contains("AuthActivity finished", screen);

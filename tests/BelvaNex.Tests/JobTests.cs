@@ -78,8 +78,13 @@ namespace BelvaNex.Tests
 		{
 			using (var run = new AppRun(signedIn: false))
 			{
-				run.Run(Pref("2", run.Url));
+				// An unreachable server leaves the screen usable and says so.
+				run.Run(Pref("2", "http://127.0.0.1:1/MobileService.svc"));
 				var screen = run.Run("start LoginActivity", "type LoginEditText ivanov", "type PasswordEditText bad", "tap LoginButton", "screen");
+				Assert.Contains("toast: Сервис временно недоступен.", screen);
+				Assert.DoesNotContain("CRASH", screen);
+				run.Run("back", "item 2", "type edit " + run.Url, "button positive", "start LoginActivity", "type LoginEditText ivanov", "type PasswordEditText bad");
+				screen = run.Run("tap LoginButton", "screen");
 				Assert.Contains("toast: Вы ввели неверный номер и/или пароль!", screen);
 				Assert.False(run.Call(() => Global.IsAuthenticated));
 				Assert.Contains("LoginActivity finished", run.Run("type PasswordEditText 12345", "tap LoginButton", "screen"));

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Text.RegularExpressions;
 using AlmeNo.DataService.MobileApplication;
@@ -92,9 +93,13 @@ namespace BelvaNex.Tests
 			Assert.Equal(6, BitConverter.ToInt64(chunk, 5 * 52 + 44));
 			Assert.Equal(chunk, track.SerializeTrack());
 			track.AddTrackPoint(1, 2, 3, 4, 5, 6, 7);
+			// PrepareData carries each point's fields and follows the points removed once sent.
+			Func<string> prepared = () => string.Join(",", ((CourierTrackPoint[])new BinaryFormatter().Deserialize(new MemoryStream(track.PrepareData()))).Select(p => p.Index + ":" + p.Latitude));
+			Assert.StartsWith("1:55.5,2:56.5,", prepared());
 			track.TrackSendComplete();
 			track.TrackSendComplete();
 			Assert.Equal(3, track.TrackLength());
+			Assert.Equal("7:61.5,8:62.5,9:1", prepared());
 			chunk = track.SerializeTrack();
 			Assert.Equal(new long[] { 7, 8, 9 }, Enumerable.Range(0, 3).Select(i => BitConverter.ToInt64(chunk, i * 52 + 44)));
 			track.TrackSendComplete();
@@ -361,26 +366,34 @@ namespace BelvaNex.Tests
 			errors.Add(Error("back"));
 			Enter("recipientCompanyNameButton", "ООО Тест");
 			errors.Add(Error("back"));
+			// A company or position cleared in its dialog counts as missing again.
+			Enter("recipientCompanyNameButton", "");
+			errors.Add(Error("back"));
+			Enter("recipientCompanyNameButton", "ООО Тест");
 			Enter("recipientFullNameButton", "Я ");
 			errors.Add(Error("back"));
 			Enter("recipientFullNameButton", "Ян");
 			errors.Add(Error("back"));
 			Enter("recipientPositionButton", "Кладовщик");
 			errors.Add(Error("back"));
+			Enter("recipientPositionButton", "");
+			errors.Add(Error("back"));
+			Enter("recipientPositionButton", "Кладовщик");
 			_run.Run("tap recipientDateButton", "date 6.3.2024", "button positive");
 			errors.Add(Error("back"));
 			// With every field filled the editor closes; a delivery-only item then asks for the recipient first.
 			_run.Run("tap recipientTimeButton", "time 10:30", "button positive", "back", "back", "type SearchFilterTextBox 100239", "item 0", "menu Занести данные");
 			errors.Add(Error("back"));
-			Assert.Equal(new[] { "Дату приёма у отправителя\"", "Время приёма у отправителя\"", "Компанию получения\"", "Получателя отправления\"",
-				"Получателя отправления\", минимум 2 символа.", "Должность получателя\"", "Дату получения\"", "Время получения\"", "Компанию получения\"" }
+			Assert.Equal(new[] { "Дату приёма у отправителя\"", "Время приёма у отправителя\"", "Компанию получения\"", "Получателя отправления\"", "Компанию получения\"",
+				"Получателя отправления\", минимум 2 символа.", "Должность получателя\"", "Дату получения\"", "Должность получателя\"", "Время получения\"", "Компанию получения\"" }
 				.Select(e => "CompletedDeliveryDetailsEditorActivity: Необходимо заполнить \"" + e), errors);
 		}
 
 		[Fact]
 		public void Calculator_MissingCityQuantityOrWeightShowsItsErrorAndVolumeFollowsTheSizes()
 		{
-			_run.Call(() => { Global.CourierCityId = null; return 0; });
+			// A courier city missing from the local database leaves the origin unchosen.
+			_run.Call(() => { Global.CourierCityId = Guid.NewGuid(); return 0; });
 			_run.Run("start CalculatorActivity");
 			var errors = new List<string> { Error("tap calculator_button_calc") };
 			_run.Run("tap button_city_from", "item 0");
