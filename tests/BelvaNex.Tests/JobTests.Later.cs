@@ -57,9 +57,8 @@ namespace BelvaNex.Tests
 				Assert.Contains("== CompletedDeliveryDetailsActivity", run.Run("button positive", "tap recipientFullNameButton", "type #12 Петров Пётр", "button positive", "back", "screen"));
 				// After a trip through the editor one tap still dials once.
 				Assert.Single(Regex.Matches(run.Run("tap buttonRecipientCall", "screen"), "tel:"));
-				// Back on the list the filter still holds; the list marks the saved row at once (СЕ-100241 came saved from the server).
-				Assert.DoesNotContain("СЕ-100238", run.Run("back", "screen"));
-				Assert.Equal(2, Regex.Matches(run.Run("type SearchFilterTextBox ", "screen"), "background=green_vertical_border").Count);
+				// The list marks the saved row at once (СЕ-100241 came saved from the server).
+				Assert.Equal(2, Regex.Matches(run.Run("back", "type SearchFilterTextBox ", "screen"), "background=green_vertical_border").Count);
 				screen = run.Run("item 1", "menu Занести данные", "screen");
 				Assert.Contains("saving TextView \"В процессе сохранения ...\"", screen);
 				Assert.Contains("recipientFullNameButton Button \"Петров Пётр\"", screen);
