@@ -27,6 +27,7 @@ namespace AndroidDevice
 		readonly List<string> _events = new List<string>();
 		readonly List<Activity> _stack = new List<Activity>();
 		readonly Dictionary<Type, ServiceRec> _services = new Dictionary<Type, ServiceRec>();
+		readonly HashSet<IServiceConnection> _bound = new HashSet<IServiceConnection>(); // registered at BindService, as on Android
 		readonly List<(Context ctx, BroadcastReceiver r, IntentFilter f)> _receivers = new List<(Context, BroadcastReceiver, IntentFilter)>();
 		readonly Dictionary<string, Java.Lang.Object> _system = new Dictionary<string, Java.Lang.Object>();
 		readonly Stopwatch _uptime = Stopwatch.StartNew();
@@ -414,8 +415,10 @@ namespace AndroidDevice
 		{
 			var t = Resolve(i, typeof(Android.App.Service));
 			if (t == null) return false;
+			lock (_bound) _bound.Add(conn);
 			Post(() =>
 			{
+				lock (_bound) if (!_bound.Contains(conn)) return;
 				var r = GetService(t, (flags & Bind.AutoCreate) != 0);
 				if (r == null) return;
 				lock (r.Conns) if (!r.Conns.Contains(conn)) r.Conns.Add(conn);
@@ -427,10 +430,10 @@ namespace AndroidDevice
 
 		internal void UnbindService(IServiceConnection conn)
 		{
+			lock (_bound) if (!_bound.Remove(conn)) throw new ArgumentException("IllegalArgumentException: Service not registered: " + conn);
 			ServiceRec[] recs;
 			lock (_services) recs = _services.Values.ToArray();
 			var found = recs.Where(r => { lock (r.Conns) return r.Conns.Remove(conn); }).ToList();
-			if (found.Count == 0) throw new ArgumentException("IllegalArgumentException: Service not registered: " + conn);
 			Post(() => { foreach (var r in found) if (r.Conns.Count == 0 && !r.Started) DestroyService(r); });
 		}
 

@@ -126,8 +126,11 @@ namespace BelvaNex.Tests
 				File.WriteAllText(run.ServerData, new Regex("\"New\": \\[").Replace(File.ReadAllText(run.ServerData), "\"New\": [{\"DeliveryID\": \"0c6b1c0e-5a51-4bd7-9d0d-3f1b1a7e0001\", \"DispatchNumber\": \"СЕ-900001\", \"DeliveryDirection\": \"В офис СЕ\"},", 1));
 				Assert.Equal("4/2/2/4", MainCounts(run.Run("menu Обновить", "screen")));
 				run.Run(new[] { "menu Настройки" }.Concat(Pref("0", "petrov")).Concat(Pref("1", "qwerty")).ToArray());
-				Assert.Contains("AuthActivity started", run.Run("back", "screen"));
+				var screen = run.Run("back", "wait 4", "screen");
+				Assert.Contains("AuthActivity started", screen);
 				Assert.Contains("LogIn [petrov] accepted", run.ServerLog.ToString());
+				Assert.Contains("NewDeliveryListActivity started", screen);
+				Assert.DoesNotContain("CRASH", screen);
 			}
 		}
 
