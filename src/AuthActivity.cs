@@ -222,7 +222,7 @@ namespace BelvaNex
 		{
 			// Finish only when the child returned an exit code; any other return, including back
 			// from settings, repeats the check with the values just entered.
-			if (Intent != null && resultCode == 0 && data != null && Helper.IsExitCode(data.GetIntExtra("ResultCode", 0)))
+			if (Intent != null && resultCode == Result.Canceled && data != null && Helper.IsExitCode(data.GetIntExtra("ResultCode", 0)))
 			{
 				Finish();
 			}

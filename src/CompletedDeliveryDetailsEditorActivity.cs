@@ -288,7 +288,7 @@ namespace BelvaNex
             if (tInputMethodManager != null)
             {
                 // A flags value of 0 hides the keyboard regardless of how it was opened.
-                tInputMethodManager.HideSoftInputFromWindow(w, 0);
+                tInputMethodManager.HideSoftInputFromWindow(w, HideSoftInputFlags.None);
             }
         }
 
@@ -628,7 +628,7 @@ namespace BelvaNex
                     data.SenderDateTime = sDateTime;
                     // Mode is 1 for pickup only, 2 for delivery only and 3 for both. The same
                     // numbering is used by the completion handler and for the "Mode" extra.
-                    data.Mode = 1;
+                    data.Mode = (Int32)InfoEditMode.Sender;
                 }
                 else if (Helper.IsDelivered(_item.DeliveryDirection))
                 {
@@ -641,7 +641,7 @@ namespace BelvaNex
                     var sTime = _recipientTimeButton.Text.Split(new char[] { ':' });
                     DateTime sDateTime = new DateTime(int.Parse(sDate[2]), int.Parse(sDate[1]), int.Parse(sDate[0]), int.Parse(sTime[0]), int.Parse(sTime[1]), 0);
                     data.RecipientDateTime = sDateTime;
-                    data.Mode = 2;
+                    data.Mode = (Int32)InfoEditMode.Recipient;
                 }
                 else if (Helper.IsPickupedAndDelivered(_item.DeliveryDirection))
                 {
@@ -656,7 +656,7 @@ namespace BelvaNex
                     var sTime2 = _recipientTimeButton.Text.Split(new char[] { ':' });
                     DateTime sDateTime2 = new DateTime(int.Parse(sDate2[2]), int.Parse(sDate2[1]), int.Parse(sDate2[0]), int.Parse(sTime2[0]), int.Parse(sTime2[1]), 0);
                     data.RecipientDateTime = sDateTime2;
-                    data.Mode = 3;
+                    data.Mode = (Int32)InfoEditMode.SenderAndRecipient;
                 }
 
                 Global.DelayedSave.RegisterDelayedSave(data);
@@ -701,7 +701,7 @@ namespace BelvaNex
                         int mode = 0;
                         if (Helper.IsPickuped(_item.DeliveryDirection))
                         {
-                            mode = 1;
+                            mode = (Int32)InfoEditMode.Sender;
                             // Here the placeholder check is done per field, not through Validate.
                             // Fields still holding the placeholder keep the item's previous
                             // values.
@@ -715,7 +715,7 @@ namespace BelvaNex
                         }
                         else if (Helper.IsDelivered(_item.DeliveryDirection))
                         {
-                            mode = 2;
+                            mode = (Int32)InfoEditMode.Recipient;
                             if (_recipientCompanyNameButton.Text != DefaultValue) { _item.RecipientCompanyName = _recipientCompanyNameButton.Text; }
                             if (_recipientFullNameButton.Text != DefaultValue) { _item.RecipientFullName = _recipientFullNameButton.Text; }
                             if (_recipientPositionButton.Text != DefaultValue) { _item.RecipientPosition = _recipientPositionButton.Text; }
@@ -729,7 +729,7 @@ namespace BelvaNex
                         }
                         else if (Helper.IsPickupedAndDelivered(_item.DeliveryDirection))
                         {
-                            mode = 3;
+                            mode = (Int32)InfoEditMode.SenderAndRecipient;
                             // send
                             if (_senderDateButton.Text != DefaultValue && _senderTimeButton.Text != DefaultValue)
                             {
@@ -762,18 +762,18 @@ namespace BelvaNex
                         // Only the fields belonging to the mode are put into the intent. The
                         // caller must read "Mode" to know which extras are present. "DeliveryID"
                         // and "Save" are always set.
-                        if (mode == 1)
+                        if (mode == (Int32)InfoEditMode.Sender)
                         {
                             intent.PutExtra("SenderDateTime", Helper.SerializeDateTime(_item.SenderDateTime));
                         }
-                        else if (mode == 2)
+                        else if (mode == (Int32)InfoEditMode.Recipient)
                         {
                             intent.PutExtra("RecipientCompanyName", _item.RecipientCompanyName);
                             intent.PutExtra("RecipientFullName", _item.RecipientFullName);
                             intent.PutExtra("RecipientPosition", _item.RecipientPosition);
                             intent.PutExtra("RecipientDateTime", Helper.SerializeDateTime(_item.RecipientDateTime));
                         }
-                        else if (mode == 3)
+                        else if (mode == (Int32)InfoEditMode.SenderAndRecipient)
                         {
                             intent.PutExtra("SenderDateTime", Helper.SerializeDateTime(_item.SenderDateTime));
                             intent.PutExtra("RecipientCompanyName", _item.RecipientCompanyName);

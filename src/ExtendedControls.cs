@@ -51,7 +51,7 @@ namespace BelvaNex
 		{
 			// A state of zero is treated like NotFound and gets the plain backlight; Delayed and
 			// Saving show the arrow; any other state leaves the background as it was.
-			if(deliveryState == DefferedSave.DeliveryState.NotFound || deliveryState == 0) {
+			if(deliveryState == DefferedSave.DeliveryState.NotFound || deliveryState == DefferedSave.DeliveryState.NotSaving) {
 				sender.CheckBox.SetBackgroundResource (Resource.Drawable.backlight);						
 			}
 			else if(deliveryState == DefferedSave.DeliveryState.Delayed || deliveryState == DefferedSave.DeliveryState.Saving) {

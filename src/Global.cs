@@ -449,18 +449,18 @@ namespace BelvaNex
         if (targetItem != null)
         {
           // Сохраняем в  локальную базу данных
-          if (mode == 1)
+          if (mode == (Int32)InfoEditMode.Sender)
           {
             targetItem.SenderDateTime = senderDateTime;
           }
-          else if (mode == 2)
+          else if (mode == (Int32)InfoEditMode.Recipient)
           {
             targetItem.RecipientCompanyName = recipientCompanyName;
             targetItem.RecipientFullName = recipientFullName;
             targetItem.RecipientPosition = recipientPosition;
             targetItem.RecipientDateTime = recipientDateTime;
           }
-          else if (mode == 3)
+          else if (mode == (Int32)InfoEditMode.SenderAndRecipient)
           {
             targetItem.SenderDateTime = senderDateTime;
             targetItem.RecipientCompanyName = recipientCompanyName;

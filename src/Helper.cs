@@ -52,7 +52,7 @@ namespace BelvaNex
             {
                 Name = "basicHttpBinding",
                 MaxBufferSize = Int32.MaxValue,
-                MaxReceivedMessageSize = 2147483647
+                MaxReceivedMessageSize = Int32.MaxValue
             };
             // One 50-second limit is used for sending, opening and receiving, so a call stalled in
             // any phase fails after 50 s.
@@ -294,7 +294,7 @@ namespace BelvaNex
         /// </summary>
         public static bool IsExitCode(int resultCode)
         {
-            return resultCode == -1000;
+            return resultCode == Global.ExitCode;
         }
 
         #region DeliveryType

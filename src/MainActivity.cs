@@ -334,7 +334,7 @@ namespace BelvaNex
         public override void OnBackPressed()
         {
             var resultIntent = new Intent();
-            resultIntent.PutExtra("ResultCode", -1000);
+            resultIntent.PutExtra("ResultCode", Global.ExitCode);
             // Back always finishes with Canceled and a ResultCode extra of -1000 for the caller
             // that started this screen.
             SetResult(Result.Canceled, resultIntent);
