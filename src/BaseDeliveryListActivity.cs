@@ -186,7 +186,7 @@ namespace BelvaNex
                         {
                             AuthTocken = Global.GetAuthData(),
                             UnixTime = DateTime.Now.TimeToUnix(),
-                            IdList = adapter.CheckedItems.Cast<DeliveryItem>().Select(item => item.DeliveryID.ToString()).ToArray()
+                            IdList = adapter.CheckedItems.Select(item => item.DeliveryID.ToString()).ToArray()
                         };
 
                 // The dialog stays open until one of the completion handlers hides it on the UI

@@ -303,8 +303,7 @@ namespace BelvaNex
             var d3 = string.IsNullOrEmpty(this._depthEditText.Text.Trim()) ? 0 : this.IsInt(this._depthEditText.Text) ? Convert.ToInt32(this._depthEditText.Text) : 0;
 
             // The int product can overflow for very large dimensions before the float division.
-            var t = d1 * d2 * d3 / ((float)5000);
-            return t;
+            return d1 * d2 * d3 / 5000f;
         }
 
         protected bool IsInt(string value)

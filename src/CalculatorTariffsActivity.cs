@@ -42,7 +42,7 @@ namespace BelvaNex
             }
 
             // The sort is stable, so tariffs with equal TotalPrice keep the service order.
-            IOrderedEnumerable<TariffInfo> tariffsOrdered = tariffs.Cast<TariffInfo>().OrderBy(tariff => tariff.TotalPrice);
+            IOrderedEnumerable<TariffInfo> tariffsOrdered = tariffs.OrderBy(tariff => tariff.TotalPrice);
 
             foreach (TariffInfo tariff in tariffsOrdered)
             {

@@ -384,7 +384,7 @@ namespace BelvaNex
                     // Looks the item up and merges it again instead of reusing _item, so the
                     // editor starts from the latest merged data. This repeats the OnResume lookup
                     // and has the same GUID parsing rule.
-                    var deliveryItem = Global.CompleteItems.Cast<DeliveryItem>().Where(objItem => Object.Equals(objItem.DeliveryID, new Guid(_deliveryId))).FirstOrDefault();
+                    var deliveryItem = Global.CompleteItems.Where(objItem => Object.Equals(objItem.DeliveryID, new Guid(_deliveryId))).FirstOrDefault();
 
                     // Замержим данные из паралельно созданного редактора:
                     deliveryItem = Global.DelayedSave.GetSaveMergedDeliveryItem(deliveryItem);

@@ -146,7 +146,7 @@ namespace BelvaNex
 		{
 			// The id string is parsed on each comparison; a string that is not a valid Guid throws
 			// rather than returning null.
-			var result = _sourceList.Cast<DeliveryItem>().Where (item => item.DeliveryID == new Guid (deliveryId));
+			var result = _sourceList.Where (item => item.DeliveryID == new Guid (deliveryId));
 			return result.FirstOrDefault ();
 		}
 		

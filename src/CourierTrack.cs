@@ -134,7 +134,7 @@ namespace BelvaNex
 					try
 					{
 						// Min and Max throw on an empty track; both indexes then become 0.
-						minIndex = _track.Cast<CourierTrackPoint>().Select(trackPoint => trackPoint.Index).Min();
+						minIndex = _track.Select(trackPoint => trackPoint.Index).Min();
 					}
 					catch
 					{
@@ -144,7 +144,7 @@ namespace BelvaNex
 					long maxIndex;
 					try
 					{
-						maxIndex = _track.Cast<CourierTrackPoint>().Select(trackPoint => trackPoint.Index).Max();
+						maxIndex = _track.Select(trackPoint => trackPoint.Index).Max();
 					}
 					catch
 					{
@@ -196,7 +196,7 @@ namespace BelvaNex
 				{
 					// Removes only the range remembered by the last SerializeTrack, so points
 					// added during upload stay queued.
-					var items = _track.Cast<CourierTrackPoint>().Where(item => item.Index >= _startUploadIndex && item.Index <= _stopUploadIndex).ToList();
+					var items = _track.Where(item => item.Index >= _startUploadIndex && item.Index <= _stopUploadIndex).ToList();
 					foreach (var item in items)
 					{
 						_track.Remove(item);

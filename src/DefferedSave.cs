@@ -256,7 +256,6 @@ namespace BelvaNex
 		{
 			lock (_groupLock) {
 				var query = _groups
-					               .Cast<DeliveryItemGroupSave> ()
 					               .Where (itemGroup => itemGroup.DeliveryIdentifiers.Contains (deliveryId));
 				
 				var result = query.FirstOrDefault ();

@@ -403,7 +403,7 @@ namespace BelvaNex
                             // The reader's DeliveryID is read as a Guid and compared with the
                             // item's DeliveryID through object.Equals, so the types must match for
                             // an item to be found.
-                            DeliveryItem item = result.Cast<DeliveryItem>().Where(objItem => object.Equals(objItem.DeliveryID, rd.GetGuid(rd.GetOrdinal("DeliveryID")))).FirstOrDefault();
+                            DeliveryItem item = result.Where(objItem => object.Equals(objItem.DeliveryID, rd.GetGuid(rd.GetOrdinal("DeliveryID")))).FirstOrDefault();
                             if (item != null)
                             {
                                 int ordinal = rd.GetOrdinal("RecipientCompanyName");

@@ -444,7 +444,7 @@ namespace BelvaNex
       try
       {
         Monitor.Enter(m_DataItemsSyncObject, ref theLockWasTaken);
-        var items = cmpl.Cast<DeliveryItem>().Where(item => item.DeliveryID == editableDeliveryId);
+        var items = cmpl.Where(item => item.DeliveryID == editableDeliveryId);
         var targetItem = items.FirstOrDefault();
         if (targetItem != null)
         {

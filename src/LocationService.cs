@@ -106,7 +106,7 @@ namespace BelvaNex
             {
                 // The preferred provider is used whenever the device has it, enabled or not.
                 // bestProvider is only the fallback.
-                bool isAvailable = LocMgr.AllProviders.Cast<string>().Where(p => (p == provider)).Any();
+                bool isAvailable = LocMgr.AllProviders.Where(p => (p == provider)).Any();
 
                 var useProvider = isAvailable ? provider : bestProvider;
                 // The minimum distance is 0, so fixes are limited only by the refresh interval in

@@ -710,8 +710,7 @@ namespace BelvaNex
                 var binder = service as LoaderService.LoaderServiceBinder;
                 if (binder != null)
                 {
-                    var loaderService = service as LoaderService.LoaderServiceBinder;
-                    _activity._binder = loaderService;
+                    _activity._binder = binder;
                     _activity._isBound = true;
                 }
             }

@@ -37,7 +37,7 @@ namespace BelvaNex
 
         protected override void OnListItemClick(ListView l, View v, int position, long id)
         {           
-            DeliveryItem item = ((IAdapter)ListAdapter).GetItem(position).Cast<DeliveryItem>();
+            DeliveryItem item = ListAdapter.GetItem(position).Cast<DeliveryItem>();
             var intent = new Intent(this, typeof(NewDeliveryDetailsActivity));
             intent.PutExtra("Item", DeliveryItem.Serialize(item));
             // Opened for result so this list can receive what the details screen returns.
@@ -68,7 +68,7 @@ namespace BelvaNex
                 {
                     AuthTocken = Global.GetAuthData(),
                     UnixTime = DateTime.Now.TimeToUnix(),
-                    IdList = _adapter.Items.Cast<DeliveryItem>().Select(item => item.DeliveryID.ToString()).ToArray()
+                    IdList = _adapter.Items.Select(item => item.DeliveryID.ToString()).ToArray()
                 };
 
             _progressDialogObject = ProgressDialog.Show(this, "Пожалуйста подождите", "Производится обработка данных на сервере AlmeNo ...", true);

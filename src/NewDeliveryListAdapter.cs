@@ -110,7 +110,7 @@ namespace BelvaNex
 			// deliveryId must be a valid Guid string or the Guid constructor throws; no match
 			// returns null.
 			var sdResult = from item
-						   in _list.Cast<DeliveryItem>()
+						   in _list
 						   where item.DeliveryID == new Guid(deliveryId)
 						   select item;
 			return sdResult.FirstOrDefault();

@@ -523,7 +523,7 @@ namespace BelvaNex
 		/// </summary>
 		public List<CityInfo> GetCityByFilter(string filter, List<CityInfo> dataSource)
 		{
-			IEnumerable<CityInfo> resultCities = dataSource.Cast<CityInfo>().Where(city =>
+			IEnumerable<CityInfo> resultCities = dataSource.Where(city =>
 				city.Name.Contains(filter, StringComparison.OrdinalIgnoreCase)
 				|| city.Country.Contains(filter, StringComparison.OrdinalIgnoreCase)
 				|| city.Region.Contains(filter, StringComparison.OrdinalIgnoreCase));
@@ -532,26 +532,26 @@ namespace BelvaNex
 
 		public List<CityInfo> GetCityByDirection(bool isFrom, List<CityInfo> dataSource)
 		{
-			var cities = dataSource.Cast<CityInfo>().Where(city => city.IsFrom == isFrom).OrderByDescending(city => city.Sorting).ThenBy(city => city.Name);
+			var cities = dataSource.Where(city => city.IsFrom == isFrom).OrderByDescending(city => city.Sorting).ThenBy(city => city.Name);
 			return cities.ToList();
 		}
 
 		public List<CityInfo> GetCityByDirectionTopVisible(bool isFrom, int top, List<CityInfo> dataSource)
 		{
 			// Rows with Sorting 0 or below are left out; ties are ordered by name.
-			var cities = dataSource.Cast<CityInfo>().Where(city => city.IsFrom == isFrom && city.Sorting > 0).OrderByDescending(city => city.Sorting).ThenBy(city => city.Name);
+			var cities = dataSource.Where(city => city.IsFrom == isFrom && city.Sorting > 0).OrderByDescending(city => city.Sorting).ThenBy(city => city.Name);
 			return cities.Take(top).ToList();
 		}
 
 		public List<CityInfo> GetCityByTopVisible(int top, List<CityInfo> dataSource)
 		{
-			var cities = dataSource.Cast<CityInfo>().Where(city => city.Sorting > 0).OrderByDescending(city => city.Sorting).ThenBy(city => city.Name);
+			var cities = dataSource.Where(city => city.Sorting > 0).OrderByDescending(city => city.Sorting).ThenBy(city => city.Name);
 			return cities.Take(top).ToList();
 		}
 
 		public List<CityInfo> GetCityByDirectionAndFilter(int top, string filter, List<CityInfo> dataSource)
 		{
-			var cities = dataSource.Cast<CityInfo>().Where(city =>
+			var cities = dataSource.Where(city =>
 			city.Name.Contains(filter, StringComparison.OrdinalIgnoreCase)
 			|| city.Country.Contains(filter, StringComparison.OrdinalIgnoreCase)
 			|| city.Region.Contains(filter, StringComparison.OrdinalIgnoreCase)
@@ -561,7 +561,7 @@ namespace BelvaNex
 
 		public CityInfo GetCityById(string id, List<CityInfo> dataSource)
 		{
-			var cities = dataSource.Cast<CityInfo>().Where(city => city.Id == id);
+			var cities = dataSource.Where(city => city.Id == id);
 			var resultCity = cities.FirstOrDefault();
 			return resultCity;
 		}

@@ -31,7 +31,7 @@ namespace BelvaNex
 				if (!string.IsNullOrEmpty(query))
 				{
 					// For example, "len" matches a FilterField of "Lenina 5, ...".
-					var fListt = _dataSource.Cast<DeliveryItem> ().Where (item => item.FilterField.IndexOf (query, StringComparison.OrdinalIgnoreCase) >= 0);
+					var fListt = _dataSource.Where (item => item.FilterField.IndexOf (query, StringComparison.OrdinalIgnoreCase) >= 0);
 					var fList = fListt.ToList ();
 					returnObj.Values = new JavaLangMapper<List<DeliveryItem>> (fList);
 				}
