@@ -255,26 +255,24 @@ namespace BelvaNex
         private void WebServiceCompleted(Exception error, ActionResult mainResult)
         {
             // Результат действия ActionToWork
-            Action event1 = null, event0 = null;
             // Success needs three things: no transport error, a result that is present, and the
             // server accepting it. Anything else leads to the error dialog.
             if (error == null && mainResult != null && mainResult.IsAccepted)
             {
                 // Все успешно
-                if (event1 == null) event1 = () =>
+                // Completion events may arrive off the UI thread, so dialog and activity work is
+                // posted with RunOnUiThread.
+                RunOnUiThread(() =>
                 {
                     _progressDialogObject.Hide();
 
                     ExitActivity(String.Empty);
-                };
-                // Completion events may arrive off the UI thread, so dialog and activity work is
-                // posted with RunOnUiThread.
-                RunOnUiThread(event1);
+                });
             }
             else
             {
                 // Ошибка
-                if (event0 == null) event0 = () =>
+                RunOnUiThread(() =>
                 {
                     Helper.OkDialog(
                         this, "Ошибка",
@@ -282,8 +280,7 @@ namespace BelvaNex
                         (s, e) => { ExitActivity(String.Empty); });
 
                     _progressDialogObject.Hide();
-                };
-                RunOnUiThread(event0);
+                });
             }
         }
 

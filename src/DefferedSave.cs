@@ -365,9 +365,7 @@ namespace BelvaNex
 				}
 			}
 			
-			var result = Encoding.UTF8.GetBytes (jsonString);
-			
-			return result;
+			return Encoding.UTF8.GetBytes (jsonString);
 		}
 	}
 }

@@ -65,15 +65,13 @@ namespace BelvaNex
         private string GetDatabasePath()
         {
             string docs = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-            string filePath = Path.Combine(docs, "delayedsave.db");
-            return filePath;
+            return Path.Combine(docs, "delayedsave.db");
         }
 
         private Stream GetEmbeddedResourceStream(string key)
         {
             Assembly assembly = this.GetType().Assembly;
-            Stream stream = assembly.GetManifestResourceStream(String.Format("BelvaNex.Resources.Embedded.{0}", key));
-            return stream;
+            return assembly.GetManifestResourceStream(String.Format("BelvaNex.Resources.Embedded.{0}", key));
         }
 
         private SqliteConnection CreateConnection(string dbFilePath)
@@ -88,18 +86,16 @@ namespace BelvaNex
 
         public SqliteCommand GetCommand(SqliteConnection cnn)
         {
-            SqliteCommand command = new SqliteCommand(cnn);
-            return command;
+            return new SqliteCommand(cnn);
         }
 
         public SqliteCommand GetCommand(SqliteTransaction txn)
         {
-            SqliteCommand command = new SqliteCommand()
+            return new SqliteCommand()
             {
                 Connection = txn.Connection,
                 Transaction = txn
             };
-            return command;
         }
 
         public void RegisterDelayedSave(ExecutedDetailsData data)

@@ -136,8 +136,7 @@ namespace BelvaNex
 				}
 				else if (Helper.IsPickupedAndDelivered (this.DeliveryDirection))
 				{
-					bool result = this.SenderDateTime != null && this.RecipientDateTime != null;
-					return result;
+					return this.SenderDateTime != null && this.RecipientDateTime != null;
 				}
 				else
 				{
@@ -216,8 +215,7 @@ namespace BelvaNex
 			var serializer = new DataContractSerializer (typeof(DeliveryItem));
 			using (var stream = new MemoryStream (dataBuf)) 
 			{
-				var deliveryInstance = (DeliveryItem)serializer.ReadObject (stream);
-				return deliveryInstance;
+				return (DeliveryItem)serializer.ReadObject (stream);
 			}
 		}
 
@@ -242,8 +240,7 @@ namespace BelvaNex
 			var serializer = new DataContractSerializer (typeof(DeliveryItem[]));
 			using (var stream = new MemoryStream (dataBuf)) 
 			{
-				var deliveryInstances = (DeliveryItem[])serializer.ReadObject (stream);
-				return deliveryInstances;
+				return (DeliveryItem[])serializer.ReadObject (stream);
 			}
 		}
 

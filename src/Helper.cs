@@ -41,9 +41,7 @@ namespace BelvaNex
                 address = new EndpointAddress("http://courier.example/Service/2170/MobileService.svc");
             }
 
-            var result = new MobileServiceClient(binding, address);
-
-            return result;
+            return new MobileServiceClient(binding, address);
         }
 
         private static BasicHttpBinding CreateBasicHttp()
@@ -595,12 +593,11 @@ namespace BelvaNex
 
         public static ScreenResolution GetDisplayResolution()
         {
-            ScreenResolution result = new ScreenResolution
+            return new ScreenResolution
                                           {
                                               HeightPixels = Android.App.Application.Context.Resources.DisplayMetrics.HeightPixels,
                                               WidthPixels = Android.App.Application.Context.Resources.DisplayMetrics.WidthPixels
                                           };
-            return result;
         }
 
         #endregion Application Features

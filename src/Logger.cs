@@ -94,9 +94,8 @@ namespace BelvaNex
 		{
 			//Путь к файлу
 			var fileName = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-			var filePath = Path.Combine(fileName,
+			return Path.Combine(fileName,
 										"log.db");
-			return filePath;
 		}
 
 		/// <summary>
@@ -110,8 +109,7 @@ namespace BelvaNex
 
 			// The resource name is the default namespace, the folder path and the file name joined
 			// with dots.
-			var stream = assembly.GetManifestResourceStream(string.Format("BelvaNex.Resources.Embedded.{0}", key));
-			return stream;
+			return assembly.GetManifestResourceStream(string.Format("BelvaNex.Resources.Embedded.{0}", key));
 		}
 
 		/// <summary>
@@ -121,9 +119,8 @@ namespace BelvaNex
 		/// <returns>Объект для взаимодействия с БД</returns>
 		private SqliteConnection CreateConnection(string dbFilePath)
 		{
-			var cnn = new SqliteConnection(
+			return new SqliteConnection(
 				string.Format("Data Source={0};Version=3;", dbFilePath));
-			return cnn;
 		}
 
 		/// <summary>
@@ -132,8 +129,7 @@ namespace BelvaNex
 		/// <returns>Объект для взаимодействия с БД</returns>
 		private SqliteConnection GetConnection()
 		{
-			var cnn = CreateConnection(GetDatabasePath());
-			return cnn;
+			return CreateConnection(GetDatabasePath());
 		}
 
 		/// <summary>
@@ -144,8 +140,7 @@ namespace BelvaNex
 		{
 			// Commands share the single connection opened in the constructor; callers dispose the
 			// command, never the connection.
-			var sqliteCommand = new SqliteCommand(_cnn);
-			return sqliteCommand;
+			return new SqliteCommand(_cnn);
 		}
 	#endregion
 
@@ -187,8 +182,7 @@ namespace BelvaNex
 		/// </summary>
 		public void Log(ELogType type, ELogLevel level, string context, string message)
 		{
-			var nowTime = DateTime.Now;
-			CreateLogTableEntry(nowTime, type, level, context, message);
+			CreateLogTableEntry(DateTime.Now, type, level, context, message);
 		}
 
 		/// <summary>

@@ -122,8 +122,7 @@ namespace BelvaNex
 		Stream GetEmbeddedResourceStream(string key)
 		{
 			Assembly assembly = GetType().Assembly;
-			var stream = assembly.GetManifestResourceStream(String.Format("BelvaNex.Resources.Embedded.{0}", key));
-			return stream;
+			return assembly.GetManifestResourceStream(String.Format("BelvaNex.Resources.Embedded.{0}", key));
 		}
 
 		public SqliteConnection CreateConnection(string dbFilePath)
@@ -139,8 +138,7 @@ namespace BelvaNex
 		string GetDatabasePath()
 		{
 			var dbPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-			string filepath = Path.Combine(dbPath, "zalvitro.db");
-			return filepath;
+			return Path.Combine(dbPath, "zalvitro.db");
 		}
 
 		public SqliteConnection GetConnection()
@@ -150,8 +148,7 @@ namespace BelvaNex
 
 		public SqliteCommand GetCommand(SqliteConnection cnn)
 		{
-			SqliteCommand command = new SqliteCommand(cnn);
-			return command;
+			return new SqliteCommand(cnn);
 		}
 
 		//	Методы
@@ -257,8 +254,7 @@ namespace BelvaNex
 
 		string DumpServiceInfoTable()
 		{
-			var valueStr = string.Empty;
-			return valueStr;
+			return string.Empty;
 		}
 
 		public string DeleteServiceInfo(string key)
@@ -562,8 +558,7 @@ namespace BelvaNex
 		public CityInfo GetCityById(string id, List<CityInfo> dataSource)
 		{
 			var cities = dataSource.Where(city => city.Id == id);
-			var resultCity = cities.FirstOrDefault();
-			return resultCity;
+			return cities.FirstOrDefault();
 		}
 
 		public bool IsCityListPreloadComplete

@@ -26,8 +26,7 @@ namespace BelvaNex
 		/// </summary>
 		public static TariffInfo FromTariff(Tariff tariff)
 		{
-			var ti = new TariffInfo { DeliveryTime = tariff.DeliveryTime, Id = tariff.ID, Name = tariff.Name, Price = tariff.Price, TotalPrice = tariff.TotalPrice, Vat = tariff.VAT };
-			return ti;
+			return new TariffInfo { DeliveryTime = tariff.DeliveryTime, Id = tariff.ID, Name = tariff.Name, Price = tariff.Price, TotalPrice = tariff.TotalPrice, Vat = tariff.VAT };
 		}
 
 		/// <summary>
@@ -59,8 +58,7 @@ namespace BelvaNex
 			var serializer = new DataContractSerializer(typeof(TariffInfo));
 			using (var stream = new MemoryStream(dataBuf))
 			{
-				var item = (TariffInfo)serializer.ReadObject(stream);
-				return item;
+				return (TariffInfo)serializer.ReadObject(stream);
 			}
 		}
 
@@ -99,8 +97,7 @@ namespace BelvaNex
 			var serializer = new DataContractSerializer(typeof(TariffInfo[]));
 			using (var stream = new MemoryStream(dataBuf))
 			{
-				var items = (TariffInfo[])serializer.ReadObject(stream);
-				return items;
+				return (TariffInfo[])serializer.ReadObject(stream);
 			}
 		}
 	}
