@@ -20,20 +20,20 @@ namespace BelvaNex
 				return;
 			}
 			
-			var geolocView = (context as Activity).FindViewById<View> (id) as RelativeLayout;
+			var sourceView = (context as Activity).FindViewById<View> (id) as RelativeLayout;
 			
-			if (null == geolocView) {
+			if (null == sourceView) {
 				return;
 			}
 			
-			this.LayoutParameters = geolocView.LayoutParameters;
-			this.SetBackgroundDrawable (geolocView.Background);
+			this.LayoutParameters = sourceView.LayoutParameters;
+			this.SetBackgroundDrawable (sourceView.Background);
 			
 			// Children are taken from index 0 until none remain, since each removal shifts the
 			// rest down.
-			while (geolocView.ChildCount > 0) {
-				var child = geolocView.GetChildAt (0);
-				geolocView.RemoveViewAt (0);
+			while (sourceView.ChildCount > 0) {
+				var child = sourceView.GetChildAt (0);
+				sourceView.RemoveViewAt (0);
 				this.AddView (child);
 				// Children are made non-clickable and non-focusable so taps fall through to this
 				// layout, which handles clicks as a whole.
@@ -42,13 +42,13 @@ namespace BelvaNex
 				child.FocusableInTouchMode = false;
 			}
 			
-			geolocView.RemoveAllViews ();
+			sourceView.RemoveAllViews ();
 			
-			var parent = (ViewGroup)geolocView.Parent;
+			var parent = (ViewGroup)sourceView.Parent;
 			// The index is read before removal so the replacement lands in the same slot and keeps
 			// sibling order.
-			var viewIndex = parent.IndexOfChild (geolocView);
-			parent.RemoveView (geolocView);
+			var viewIndex = parent.IndexOfChild (sourceView);
+			parent.RemoveView (sourceView);
 			parent.AddView (this, viewIndex);
 			
 			this.SetPadding (0, 0, 0, Extensions.PixelToDp (5));

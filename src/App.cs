@@ -148,7 +148,7 @@ namespace BelvaNex
 		private void CurrentDomainOnUnhandledException(object sender, UnhandledExceptionEventArgs args)
 		{
 			var e = args.ExceptionObject as Exception;
-			Global.Logger.AppCrushHandler(e);
+			Global.Logger.AppCrashHandler(e);
 		}
 
 		public void ZeroActivation()

@@ -68,8 +68,8 @@ namespace BelvaNex
 			{
                 if (isResetAuthFlag)
                 {
-                    var editorSp = PreferenceManager.GetDefaultSharedPreferences(this); 
-                    Helper.SetSharedPrefBoolean(Global.AuthFlagPref, editorSp, true);
+                    var sharedPrefs = PreferenceManager.GetDefaultSharedPreferences(this); 
+                    Helper.SetSharedPrefBoolean(Global.AuthFlagPref, sharedPrefs, true);
                     // A missing id or empty name keeps the city saved earlier instead of erasing
                     // it.
                     if (courierCityId != null)
@@ -88,8 +88,8 @@ namespace BelvaNex
 			{
 				if (isResetAuthFlag)
 				{
-					var editorSp = PreferenceManager.GetDefaultSharedPreferences(this);
-					Helper.SetSharedPrefBoolean(Global.AuthFlagPref, editorSp, false);
+					var sharedPrefs = PreferenceManager.GetDefaultSharedPreferences(this);
+					Helper.SetSharedPrefBoolean(Global.AuthFlagPref, sharedPrefs, false);
 					Global.IsAuthenticated = false;
 				}
 				_progress.Visibility = ViewStates.Gone;

@@ -371,14 +371,14 @@ namespace BelvaNex
             if (res <= 0)
             {
                 // Ошибка
-                Helper.StartVibrate(Helper.VabratePatternBad, false);
+                Helper.StartVibrate(Helper.VibratePatternBad, false);
                 Helper.OkDialog(this, "Сканер штрих-кода", String.Format("Отправление {0} в списке не найдено.", code));
             }
             else
             {
                 // Все в порядке
                 Helper.PlayNotifySound(this);
-                Helper.StartVibrate(Helper.VabratePatternOk, false);
+                Helper.StartVibrate(Helper.VibratePatternOk, false);
             }
         }
     }

@@ -123,9 +123,9 @@ namespace BelvaNex
                 return;
 
             this._progressDialogObject = ProgressDialog.Show(this, "Пожалуйста подождите", "Выполняется расчёт ...", true);
-            var WebService = Helper.CreateWebService();
+            var webService = Helper.CreateWebService();
 
-            WebService.CalculateTariffCompleted += this.WebService_CalculateTariffCompleted;
+            webService.CalculateTariffCompleted += this.WebService_CalculateTariffCompleted;
             int quantity = int.Parse(this._quantityEditText.Text);
             double weight = 0;
             // A comma is accepted as decimal separator by turning it into a dot before invariant
@@ -136,7 +136,7 @@ namespace BelvaNex
 
             // Volumetric weight is sent as the volume argument; it is 0 when any dimension is
             // blank or not an integer.
-            WebService.CalculateTariffAsync(new Guid(this._mainButtonCityFrom.CityId), new Guid(this._mainButtonCityTo.CityId), d_weight, Convert.ToDecimal(this.CalcVolume()), quantity);
+            webService.CalculateTariffAsync(new Guid(this._mainButtonCityFrom.CityId), new Guid(this._mainButtonCityTo.CityId), d_weight, Convert.ToDecimal(this.CalcVolume()), quantity);
         }
 
         /// <summary>
@@ -298,12 +298,12 @@ namespace BelvaNex
         protected double CalcVolume()
         {
             // Text that is not a whole number counts as 0, which makes the whole volume 0.
-            var d1 = string.IsNullOrEmpty(this._heightEditText.Text.Trim()) ? 0 : this.IsInt(this._heightEditText.Text) ? Convert.ToInt32(this._heightEditText.Text.Trim()) : 0;
-            var d2 = string.IsNullOrEmpty(this._widthEditText.Text.Trim()) ? 0 : this.IsInt(this._widthEditText.Text) ? Convert.ToInt32(this._widthEditText.Text) : 0;
-            var d3 = string.IsNullOrEmpty(this._depthEditText.Text.Trim()) ? 0 : this.IsInt(this._depthEditText.Text) ? Convert.ToInt32(this._depthEditText.Text) : 0;
+            var height = string.IsNullOrEmpty(this._heightEditText.Text.Trim()) ? 0 : this.IsInt(this._heightEditText.Text) ? Convert.ToInt32(this._heightEditText.Text.Trim()) : 0;
+            var width = string.IsNullOrEmpty(this._widthEditText.Text.Trim()) ? 0 : this.IsInt(this._widthEditText.Text) ? Convert.ToInt32(this._widthEditText.Text) : 0;
+            var depth = string.IsNullOrEmpty(this._depthEditText.Text.Trim()) ? 0 : this.IsInt(this._depthEditText.Text) ? Convert.ToInt32(this._depthEditText.Text) : 0;
 
             // The int product can overflow for very large dimensions before the float division.
-            return d1 * d2 * d3 / 5000f;
+            return height * width * depth / 5000f;
         }
 
         protected bool IsInt(string value)

@@ -63,13 +63,13 @@ namespace BelvaNex
 
                 _senderTimeButtonInfo = FindViewById<TextView>(Resource.Id.senderTimeButtonInfo);
                 _senderTimeButton = FindViewById<Button>(Resource.Id.senderTimeButton);
-                _senderTimeButton.Click += new EventHandler(SenderTimeButtom_Click);
+                _senderTimeButton.Click += new EventHandler(SenderTimeButton_Click);
 
 
 
                 _recipientCompanyNameButtonInfo = FindViewById<TextView>(Resource.Id.recipientCompanyNameButtonInfo);
                 _recipientCompanyNameButton = FindViewById<Button>(Resource.Id.recipientCompanyNameButton);
-                _recipientCompanyNameButton.Click += new EventHandler(RecipientCompanyNameButtom_Click);
+                _recipientCompanyNameButton.Click += new EventHandler(RecipientCompanyNameButton_Click);
 
                 _recipientFullNameButtonInfo = FindViewById<TextView>(Resource.Id.recipientFullNameButtonInfo);
                 _recipientFullNameButton = FindViewById<Button>(Resource.Id.recipientFullNameButton);
@@ -320,7 +320,7 @@ namespace BelvaNex
             _senderDateButton.Text = string.Format("{0:00}.{1:00}.{2}", e.DayOfMonth, e.MonthOfYear + 1, e.Year);
         }
 
-        private void SenderTimeButtom_Click(object sender, EventArgs e)
+        private void SenderTimeButton_Click(object sender, EventArgs e)
         {
             DateTime current = DateTime.Now;
             if (_senderTimeButton != null && _senderTimeButton.Text != DefaultValue)
@@ -349,7 +349,7 @@ namespace BelvaNex
 
 
 
-        private void RecipientCompanyNameButtom_Click(object sender, EventArgs e)
+        private void RecipientCompanyNameButton_Click(object sender, EventArgs e)
         {
             string companyName = string.Empty;
             // An empty caption opens the dialog with an empty value. The placeholder is passed
@@ -427,12 +427,12 @@ namespace BelvaNex
 
         private void RecipientPositionButton_Click(object sender, EventArgs e)
         {
-            string fullName = string.Empty;
+            string position = string.Empty;
             if (_recipientPositionButton != null && !string.IsNullOrEmpty(_recipientPositionButton.Text))
             {
-                fullName = _recipientPositionButton.Text;
+                position = _recipientPositionButton.Text;
             }
-            ShowRecipientPositionDialog(fullName, RecipientPositionSelected, RecipientPositionCanceled);
+            ShowRecipientPositionDialog(position, RecipientPositionSelected, RecipientPositionCanceled);
         }
 
         private void RecipientPositionSelected(object s, DialogClickEventArgs e)

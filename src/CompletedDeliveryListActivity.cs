@@ -44,10 +44,10 @@ namespace BelvaNex
         protected override void OnResume()
         {
             // Подготавливаем список
-            var _listItems = Global.DelayedSave.GetSaveMergedDeliveryItems(Global.CompleteItems);
+            var listItems = Global.DelayedSave.GetSaveMergedDeliveryItems(Global.CompleteItems);
             // A new adapter replaces the old one, so the text in the filter box is applied to it
             // again.
-            _adapter = new CompletedDeliveryListAdapter(this, _listItems);
+            _adapter = new CompletedDeliveryListAdapter(this, listItems);
             ListAdapter= _adapter;
             _adapter.Filter.InvokeFilter(_filterText.Text);
 

@@ -147,12 +147,12 @@ namespace BelvaNex
                 command.CommandText = "SELECT MAX(SystemConcurrentCode) FROM DeliveryData WHERE DeliveryID=@DeliveryID";
                 command.Parameters.AddWithValue("DeliveryID", deliveryId);
                 
-                object obj = command.ExecuteScalar();
+                object maxCode = command.ExecuteScalar();
                 // MAX over no matching rows yields a single NULL row, which arrives as DBNull, not
                 // null.
-                if (obj != null && obj != DBNull.Value)
+                if (maxCode != null && maxCode != DBNull.Value)
                 {
-                    return (long)obj;
+                    return (long)maxCode;
                 }
                 return 0;
             }

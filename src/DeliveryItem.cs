@@ -261,10 +261,10 @@ namespace BelvaNex
 			PropertyInfo[] propertyInfos = typeof(Delivery).GetProperties ();
 			foreach(var p in propertyInfos)
 			{
-				PropertyInfo dicePropertyInfo = typeof(DeliveryItem).GetProperty (p.Name);
-				if (dicePropertyInfo != null) 
+				PropertyInfo itemPropertyInfo = typeof(DeliveryItem).GetProperty (p.Name);
+				if (itemPropertyInfo != null) 
 				{
-					dicePropertyInfo.SetValue (result, p.GetValue (item));
+					itemPropertyInfo.SetValue (result, p.GetValue (item));
 				}
 			}
 
@@ -315,11 +315,11 @@ namespace BelvaNex
 			PropertyInfo[] propertyInfos = typeof(DeliveryItem).GetProperties();
 			foreach (var p in propertyInfos) 
 			{
-				PropertyInfo dicePropertyInfo = typeof(DeliveryItem).GetProperty(p.Name);
+				PropertyInfo itemPropertyInfo = typeof(DeliveryItem).GetProperty(p.Name);
 				// Skips read-only properties such as IsSaved, while properties with protected
 				// setters are still copied.
-				if (dicePropertyInfo != null && p.CanWrite) {
-					dicePropertyInfo.SetValue(result, p.GetValue(item));
+				if (itemPropertyInfo != null && p.CanWrite) {
+					itemPropertyInfo.SetValue(result, p.GetValue(item));
 				}
 			}
 

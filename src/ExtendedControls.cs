@@ -257,12 +257,12 @@ namespace BelvaNex
 								OnCheckedItem (viewHolder,chItem, stateItem);
 							}
 							else{
-								var item = (sender as CheckBox);
-								if(item != null) {
+								var checkBox = (sender as CheckBox);
+								if(checkBox != null) {
 									// Setting Checked here fires CheckedChange again; that nested
 									// call sees Saving once more and only sets false again, so it
 									// ends there.
-									item.Checked = false;
+									checkBox.Checked = false;
 								}
 							}
 

@@ -10,8 +10,8 @@ namespace BelvaNex
 		/// </summary>
 		public static int PixelToDp(this int value)
 		{
-			var metrics = Android.App.Application.Context.Resources.DisplayMetrics.Density;
-			return (int)((value * metrics) + 0.5f);
+			var density = Android.App.Application.Context.Resources.DisplayMetrics.Density;
+			return (int)((value * density) + 0.5f);
 		}
 
 		public static float DpToPixel(this int value)
@@ -36,14 +36,14 @@ namespace BelvaNex
 		public static Int64 TimeToUnix(this DateTime value)
 		{
 			var unixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-			var unixTimeStampInTicks = (value - unixEpoch);
-			return Convert.ToInt64(Math.Floor(unixTimeStampInTicks.TotalSeconds));
+			var sinceEpoch = (value - unixEpoch);
+			return Convert.ToInt64(Math.Floor(sinceEpoch.TotalSeconds));
 		}
 
 		/// <summary>
 		/// Returns a DateTime with unspecified kind, matching the conversion above.
 		/// </summary>
-		public static DateTime TimeToUnix(this Int64 value)
+		public static DateTime UnixToTime(this Int64 value)
 		{
 			var unixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, 0);
 			return unixEpoch.AddSeconds(value);

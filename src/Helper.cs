@@ -31,10 +31,10 @@ namespace BelvaNex
         {
             var binding = CreateBasicHttp();
             EndpointAddress address;
-            string policyFile = Global.WebServiceUrl;
-            if (Uri.IsWellFormedUriString(policyFile, UriKind.Absolute))
+            string serviceUrl = Global.WebServiceUrl;
+            if (Uri.IsWellFormedUriString(serviceUrl, UriKind.Absolute))
             {
-                address = new EndpointAddress(policyFile);
+                address = new EndpointAddress(serviceUrl);
             }
             else
             {
@@ -420,7 +420,7 @@ namespace BelvaNex
         /// The elements alternate a delay and an on-time in milliseconds: 10 ms wait, then 100 ms
         /// buzz.
         /// </summary>
-        public static long[] VabratePatternOk
+        public static long[] VibratePatternOk
         {
             get
             {
@@ -431,7 +431,7 @@ namespace BelvaNex
             }
         }
 
-        public static long[] VabratePatternBad
+        public static long[] VibratePatternBad
         {
             get
             {
@@ -442,7 +442,7 @@ namespace BelvaNex
             }
         }
 
-        public static long[] VabratePatternNotifyMessage
+        public static long[] VibratePatternNotifyMessage
         {
             get
             {

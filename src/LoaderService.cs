@@ -164,9 +164,9 @@ namespace BelvaNex
 			    {
                     Log.Debug("LoaderService", "Старые и новые данные не пусты, count=" + Global.Statistics.ServiceLoadCount);
 			        // Receives the load count before the increment below.
-			        var h = Helper.IsChangeDetected(oldAllData, newAllData, Global.Statistics.ServiceLoadCount);
-			        Log.Debug("LoaderService", "IsNew=" + h + ", count=" + Global.Statistics.ServiceLoadCount);
-			        broadcast.PutExtra("ParamDeliveryNewChanged", h);
+			        var isNewChanged = Helper.IsChangeDetected(oldAllData, newAllData, Global.Statistics.ServiceLoadCount);
+			        Log.Debug("LoaderService", "IsNew=" + isNewChanged + ", count=" + Global.Statistics.ServiceLoadCount);
+			        broadcast.PutExtra("ParamDeliveryNewChanged", isNewChanged);
                     broadcast.PutExtra("Test", 1);
                 }
 			    else

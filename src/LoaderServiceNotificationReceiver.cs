@@ -29,7 +29,7 @@ namespace BelvaNex
                 Global.Logger.LogMessage("Обнаружены новые доставки, {0} штук", newCount);
 
                 NotificationAudioPlayer.Play(Global.NewDeliveryRingtonePref);
-                Helper.StartVibrate(Helper.VabratePatternNotifyMessage, false);
+                Helper.StartVibrate(Helper.VibratePatternNotifyMessage, false);
                 Helper.PublishNotification(0, Resource.Drawable.notification_new_item, "Новые доставки", "Просмотреть новые доставки", newCount, true);
             }
         }

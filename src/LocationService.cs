@@ -31,10 +31,10 @@ namespace BelvaNex
         /// The empty handlers let these events be raised without a null check when nobody has
         /// subscribed.
         /// </summary>
-        public event EventHandler<LocationChangedEventArgs> LocationChanged = (param0, param1) => { };
-        public event EventHandler<ProviderDisabledEventArgs> ProviderDisabled = (param0, param1) => { };
-        public event EventHandler<ProviderEnabledEventArgs> ProviderEnabled = (param0, param1) => { };
-        public event EventHandler<StatusChangedEventArgs> StatusChanged = (param0, param1) => { };
+        public event EventHandler<LocationChangedEventArgs> LocationChanged = delegate { };
+        public event EventHandler<ProviderDisabledEventArgs> ProviderDisabled = delegate { };
+        public event EventHandler<ProviderEnabledEventArgs> ProviderEnabled = delegate { };
+        public event EventHandler<StatusChangedEventArgs> StatusChanged = delegate { };
 
         protected LocationManager LocMgr = Application.Context.GetSystemService("location") as LocationManager;
 

@@ -93,8 +93,8 @@ namespace BelvaNex
 		private string GetDatabasePath()
 		{
 			//Путь к файлу
-			var fileName = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-			return Path.Combine(fileName,
+			var folderPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+			return Path.Combine(folderPath,
 										"log.db");
 		}
 
@@ -378,8 +378,8 @@ namespace BelvaNex
 		/// </summary>
 		public void SetupLastAppCrashState()
 		{
-			var fileName = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-			var filePath = Path.Combine(fileName,
+			var folderPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+			var filePath = Path.Combine(folderPath,
 										"app_crush.state");
 			if (File.Exists(filePath))
 			{
@@ -391,8 +391,8 @@ namespace BelvaNex
 
 		public void RemoveLastAppCrashState()
 		{
-			var fileName = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-			var filePath = Path.Combine(fileName,
+			var folderPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+			var filePath = Path.Combine(folderPath,
 										"app_crush.state");
 			if (File.Exists(filePath))
 			{
@@ -420,7 +420,7 @@ namespace BelvaNex
 		/// Дополнительный метод, для записи падения, без привязки к Global
 		/// </summary>
 		/// <param name="ex">Исключение</param>
-		public void AppCrushHandler(Exception ex)
+		public void AppCrashHandler(Exception ex)
 		{
 			// Each step sits in its own try so one failure does not stop the marker and public log
 			// from being written.

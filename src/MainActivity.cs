@@ -31,7 +31,7 @@ namespace BelvaNex
         const int MenuDispCall = 2;
         const int MenuAbout = 3;
 
-        private MainButton _mainButtonNew, _mainButtonPiсkup, _mainButtonDelivery, _mainButtonCompleted, _mainButtonCalc;
+        private MainButton _mainButtonNew, _mainButtonPickup, _mainButtonDelivery, _mainButtonCompleted, _mainButtonCalc;
 
         private RelativeLayout _upgradeLayout;
         private Button _downloadButton;
@@ -107,14 +107,14 @@ namespace BelvaNex
             _mainButtonNew.SetText(Resource.Id.MainActivity_ItemLayout_Number, "0");
             _mainButtonNew.Click += new EventHandler(MainButtonNew_Click);
 
-            _mainButtonPiсkup = new MainButton(this, Resource.Id.MainActivity_Pickup_Root);
-            _mainButtonPiсkup.SetImageResource(Resource.Id.MainActivity_ItemLayout_ImageView, 
+            _mainButtonPickup = new MainButton(this, Resource.Id.MainActivity_Pickup_Root);
+            _mainButtonPickup.SetImageResource(Resource.Id.MainActivity_ItemLayout_ImageView, 
                 Resource.Drawable.OrdersPickupIcon);
-            _mainButtonPiсkup.SetText(Resource.Id.MainActivity_ItemLayout_Title, "ЗАБОР");
-            _mainButtonPiсkup.SetText(Resource.Id.MainActivity_ItemLayout_Description, 
+            _mainButtonPickup.SetText(Resource.Id.MainActivity_ItemLayout_Title, "ЗАБОР");
+            _mainButtonPickup.SetText(Resource.Id.MainActivity_ItemLayout_Description, 
                 "Доставки которые необходимо забрать у отправителя");
-            _mainButtonPiсkup.SetText(Resource.Id.MainActivity_ItemLayout_Number, "0");
-            _mainButtonPiсkup.Click += new EventHandler(MainButtonPiсkup_Click);
+            _mainButtonPickup.SetText(Resource.Id.MainActivity_ItemLayout_Number, "0");
+            _mainButtonPickup.Click += new EventHandler(MainButtonPickup_Click);
 
             _mainButtonDelivery= new MainButton(this, Resource.Id.MainActivity_Delivery_Root);
             _mainButtonDelivery.SetImageResource(Resource.Id.MainActivity_ItemLayout_ImageView, 
@@ -258,14 +258,14 @@ namespace BelvaNex
             ShowNewDeliveryList();
         }
 
-        private void MainButtonPiсkup_Click(object sender, EventArgs e)
+        private void MainButtonPickup_Click(object sender, EventArgs e)
         {
             if (_pickupItems != null && _pickupItems.Length > 0)
             {
                 // Вывести список
-                var newDeliveryListIntent = new Intent(this, typeof(SuperDeliveryPickupListActivity));
-                newDeliveryListIntent.PutExtra("Items", DeliveryItem.SerializeArray(_pickupItems));
-                StartActivityForResult(newDeliveryListIntent, PickupDeliveryList);
+                var pickupListIntent = new Intent(this, typeof(SuperDeliveryPickupListActivity));
+                pickupListIntent.PutExtra("Items", DeliveryItem.SerializeArray(_pickupItems));
+                StartActivityForResult(pickupListIntent, PickupDeliveryList);
             }
             else
                 Toast.MakeText(this, "Доставки в заборе отсутствуют, или ещё не загружены ...", ToastLength.Short).Show();
@@ -276,9 +276,9 @@ namespace BelvaNex
             if (_deliveryItems != null && _deliveryItems.Length > 0)
             {
                 // Вывести список
-                var newDeliveryListIntent = new Intent(this, typeof(SuperDeliveryDeliveryListActivity));
-                newDeliveryListIntent.PutExtra("Items", DeliveryItem.SerializeArray(_deliveryItems));
-                StartActivityForResult(newDeliveryListIntent, DeliveryDeliveryList);
+                var deliveryListIntent = new Intent(this, typeof(SuperDeliveryDeliveryListActivity));
+                deliveryListIntent.PutExtra("Items", DeliveryItem.SerializeArray(_deliveryItems));
+                StartActivityForResult(deliveryListIntent, DeliveryDeliveryList);
             }
             else
                 Toast.MakeText(this, "Отправления в доставке отсутствуют, или ещё не загружены ...", ToastLength.Short).Show();
@@ -539,7 +539,7 @@ namespace BelvaNex
             var buttonsVisibility = Global.IsAppVersionMustUpgrade() ? ViewStates.Gone : elementsVisibility;
 
             _mainButtonNew.Visibility = buttonsVisibility;
-            _mainButtonPiсkup.Visibility = buttonsVisibility;
+            _mainButtonPickup.Visibility = buttonsVisibility;
             _mainButtonDelivery.Visibility = buttonsVisibility;
             _mainButtonCompleted.Visibility = buttonsVisibility;
             _mainButtonCalc.Visibility = buttonsVisibility;
@@ -568,7 +568,7 @@ namespace BelvaNex
                 {
                     _upgradeLayout.Visibility = ViewStates.Visible;
                     _mainButtonNew.Visibility = ViewStates.Gone;
-                    _mainButtonPiсkup.Visibility = ViewStates.Gone;
+                    _mainButtonPickup.Visibility = ViewStates.Gone;
                     _mainButtonDelivery.Visibility = ViewStates.Gone;
                     _mainButtonCompleted.Visibility = ViewStates.Gone;
                     _mainButtonCalc.Visibility = ViewStates.Gone;
@@ -593,11 +593,11 @@ namespace BelvaNex
 
                         if (_pickupItems != null)
                         {
-                            _mainButtonPiсkup.SetText(Resource.Id.MainActivity_ItemLayout_Number, _pickupItems.Length.ToString());
+                            _mainButtonPickup.SetText(Resource.Id.MainActivity_ItemLayout_Number, _pickupItems.Length.ToString());
                         }
                         else
                         {
-                            _mainButtonPiсkup.SetText(Resource.Id.MainActivity_ItemLayout_Number, "0");
+                            _mainButtonPickup.SetText(Resource.Id.MainActivity_ItemLayout_Number, "0");
                         }
 
                         if (_deliveryItems != null)

@@ -68,12 +68,12 @@ namespace BelvaNex
 		}
 
 		/// <summary>
-		/// With isOvervrite false an existing file is left alone; only a missing file is copied
+		/// With isOverwrite false an existing file is left alone; only a missing file is copied
 		/// from the template.
 		/// </summary>
-		void RecreateDatabase(bool isOvervrite = false)
+		void RecreateDatabase(bool isOverwrite = false)
 		{
-			if (isOvervrite)
+			if (isOverwrite)
 			{
 				Global.Logger.LogMessage("Пересоздание БД силовое");
 			}
@@ -85,7 +85,7 @@ namespace BelvaNex
 			string filePath = GetDatabasePath();
 			if (File.Exists(filePath))
 			{
-				if (isOvervrite)
+				if (isOverwrite)
 				{
 					File.Delete(filePath);
 					Global.Logger.LogMessage("БД удалена с диска");
@@ -137,8 +137,8 @@ namespace BelvaNex
 
 		string GetDatabasePath()
 		{
-			var dbPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-			return Path.Combine(dbPath, "zalvitro.db");
+			var folderPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
+			return Path.Combine(folderPath, "zalvitro.db");
 		}
 
 		public SqliteConnection GetConnection()
@@ -184,12 +184,12 @@ namespace BelvaNex
 				{
 					command.CommandText = "SELECT Value FROM ServiceInfoTable WHERE Key=@Key";
 					command.Parameters.AddWithValue("Key", key);
-					var obj = command.ExecuteScalar();
-					if (obj != null && obj != DBNull.Value)
+					var value = command.ExecuteScalar();
+					if (value != null && value != DBNull.Value)
 					{
 						// Returns null both when the key is missing and when the stored value is
 						// not a string.
-						return obj as string;
+						return value as string;
 					}
 				}
 			}
@@ -340,10 +340,10 @@ namespace BelvaNex
 				command.Parameters.AddWithValue("Region", city.Region);
 				command.Parameters.AddWithValue("LastModified", city.LastModified);
 				command.Parameters.AddWithValue("Sorting", city.Sorting);
-				var resutl = command.ExecuteNonQuery();
-				if(resutl > 0)
+				var result = command.ExecuteNonQuery();
+				if(result > 0)
 				{
-					resutl = 100;
+					result = 100;
 				}
 			}
 		}

@@ -13,9 +13,9 @@ namespace BelvaNex
 			// If the context is not an Activity or the id is not a RelativeLayout, construction
 			// stops early and the control stays empty and detached.
 			if (context is Activity == false) {return;}
-			View _view = (context as Activity).FindViewById<View> (id);
-			if (_view is RelativeLayout == false) {return;}
-			var view = _view as RelativeLayout;
+			View foundView = (context as Activity).FindViewById<View> (id);
+			if (foundView is RelativeLayout == false) {return;}
+			var view = foundView as RelativeLayout;
 			LayoutParameters = view.LayoutParameters;
 			SetBackgroundDrawable(view.Background);
 			// Children are moved one at a time from the laid-out view into this control, so child

@@ -31,8 +31,8 @@ namespace BelvaNex
 				if (!string.IsNullOrEmpty(query))
 				{
 					// For example, "len" matches a FilterField of "Lenina 5, ...".
-					var fListt = _dataSource.Where (item => item.FilterField.IndexOf (query, StringComparison.OrdinalIgnoreCase) >= 0);
-					var fList = fListt.ToList ();
+					var matches = _dataSource.Where (item => item.FilterField.IndexOf (query, StringComparison.OrdinalIgnoreCase) >= 0);
+					var fList = matches.ToList ();
 					returnObj.Values = new JavaLangMapper<List<DeliveryItem>> (fList);
 				}
 				else {

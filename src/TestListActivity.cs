@@ -90,8 +90,8 @@ namespace BelvaNex
 		protected override void OnListItemClick(ListView l, View v, int position, long id)
 		{
 			// Each row's item is a TestListItem; the toast names its number.
-			var item = ListAdapter.GetItem(position).JavaCast<TestListItem>().DispatchNumber;
-			Toast.MakeText(this, item + " выбран", ToastLength.Short).Show();
+			var dispatchNumber = ListAdapter.GetItem(position).JavaCast<TestListItem>().DispatchNumber;
+			Toast.MakeText(this, dispatchNumber + " выбран", ToastLength.Short).Show();
 		}
 	}
 

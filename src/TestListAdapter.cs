@@ -70,9 +70,9 @@ namespace BelvaNex
                 viewHolder.Checkbox.Tag = GetItem(position);
             }
 
-            var viewHolder2 = (ViewHolder)view.Tag;
-            viewHolder2.Text.Text = GetItem(position).DispatchNumber;
-            viewHolder2.Checkbox.Checked = GetItem(position).IsCheck;
+            var holder = (ViewHolder)view.Tag;
+            holder.Text.Text = GetItem(position).DispatchNumber;
+            holder.Checkbox.Checked = GetItem(position).IsCheck;
 
             return view;
         }
