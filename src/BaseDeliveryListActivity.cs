@@ -11,7 +11,6 @@ using Android.Text;
 using Android.Text.Style;
 
 using AlmeNo.DataService.MobileApplication;
-using BaseDeliveryListAdapter = BelvaNex.SuperDeliveryListAdapter;
 
 namespace BelvaNex
 {
@@ -39,7 +38,7 @@ namespace BelvaNex
         /// <summary>
         /// Адаптер данных для списка доставок
         /// </summary>
-        private BaseDeliveryListAdapter _adapter = null;
+        private SuperDeliveryListAdapter _adapter = null;
 
         /// <summary>
         /// Активити открываемая по нажатию на элемент списка доставок
@@ -87,7 +86,7 @@ namespace BelvaNex
             // After a configuration change, such as rotating the screen, the adapter returned by
             // OnRetainNonConfigurationInstance is reused, which keeps the checked items. Event
             // handlers are subscribed only when a new adapter is built.
-            var adapter = LastNonConfigurationInstance as BaseDeliveryListAdapter;
+            var adapter = LastNonConfigurationInstance as SuperDeliveryListAdapter;
             if (adapter == null)
             {
                 // Items arrive in the "Items" extra; a missing or undeserializable extra is not
@@ -95,7 +94,7 @@ namespace BelvaNex
                 var deliveryItems = DeliveryItem.DeserializeArray(Intent.GetByteArrayExtra("Items"));
 
                 // Формируем список для отображения
-                _adapter = new BaseDeliveryListAdapter(this, deliveryItems.ToList(), _actionType);
+                _adapter = new SuperDeliveryListAdapter(this, deliveryItems.ToList(), _actionType);
 
                 _adapter.CheckedItem += this.adapter_CheckedItem; // Подключиться к событию изменения состояния CheckBox`а в адаптере
                 _adapter.CheckUncheckAll += this.Adapter_CheckUncheckAll;
@@ -130,7 +129,7 @@ namespace BelvaNex
             ListView.ChoiceMode = ChoiceMode.Multiple;
         }
 
-        private void Adapter_CheckUncheckAll(object sender, BaseDeliveryListAdapter.CheckUncheckAllEventArgs e)
+        private void Adapter_CheckUncheckAll(object sender, SuperDeliveryListAdapter.CheckUncheckAllEventArgs e)
         {
         }
 
@@ -154,9 +153,9 @@ namespace BelvaNex
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        void adapter_CheckedItem(object sender, BaseDeliveryListAdapter.CheckedItemEventArgs e)
+        void adapter_CheckedItem(object sender, SuperDeliveryListAdapter.CheckedItemEventArgs e)
         {
-            var adapter = sender as BaseDeliveryListAdapter;
+            var adapter = sender as SuperDeliveryListAdapter;
         }
 
 
@@ -170,7 +169,7 @@ namespace BelvaNex
 
         protected void ToWorkButtonLogic()
         { 
-            var adapter = ListAdapter as BaseDeliveryListAdapter;
+            var adapter = ListAdapter as SuperDeliveryListAdapter;
             // Nothing is sent and no progress dialog appears when no items are checked.
             if (adapter != null && adapter.CheckedItems.Any())
             {
