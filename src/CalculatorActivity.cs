@@ -39,8 +39,8 @@ namespace BelvaNex
         /// Request codes for the city pickers; the tariffs screen is also started with the origin
         /// code.
         /// </summary>
-        const int MainButtonCityFromResultCode = 1;
-        const int MainButtonCityToResultCode = 2;
+        const int MainButtonCityFromRequestCode = 1;
+        const int MainButtonCityToRequestCode = 2;
 
         CitySelectorMainButton _mainButtonCityFrom;
         CitySelectorMainButton _mainButtonCityTo;
@@ -213,7 +213,7 @@ namespace BelvaNex
                             result.PutExtra("to", this._lastCityTo.Name);
                         }
 
-                        this.StartActivityForResult(result, MainButtonCityFromResultCode);
+                        this.StartActivityForResult(result, MainButtonCityFromRequestCode);
                     });
                 }
             }
@@ -316,19 +316,19 @@ namespace BelvaNex
         {
             var i = new Intent(this, typeof(CitySelectorListActivity));
             i.PutExtra("Type", "from");
-            this.StartActivityForResult(i, MainButtonCityFromResultCode);
+            this.StartActivityForResult(i, MainButtonCityFromRequestCode);
         }
 
         void MainButtonCityTo_Click(object sender, EventArgs e)
         {
             var i = new Intent(this, typeof(CitySelectorListActivity));
             i.PutExtra("Type", "to");
-            this.StartActivityForResult(i, MainButtonCityToResultCode);
+            this.StartActivityForResult(i, MainButtonCityToRequestCode);
         }
 
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
-            if (requestCode == MainButtonCityFromResultCode && data != null)
+            if (requestCode == MainButtonCityFromRequestCode && data != null)
             {
                 string cityId = data.GetStringExtra("id");
 
@@ -346,7 +346,7 @@ namespace BelvaNex
                     }
                 }
             }
-            else if (requestCode == MainButtonCityToResultCode && data != null)
+            else if (requestCode == MainButtonCityToRequestCode && data != null)
             {
                 string cityId = data.GetStringExtra("id");
 
