@@ -259,36 +259,16 @@ namespace BelvaNex
     {
       get
       {
-        bool theLockWasTaken = false;
-        DeliveryItem[] res;
-        try
+        lock (m_DataItemsSyncObject)
         {
-          Monitor.Enter(m_DataItemsSyncObject, ref theLockWasTaken);
-          res = _newItems;
+          return _newItems;
         }
-        finally
-        {
-          if (theLockWasTaken)
-          {
-            Monitor.Exit(m_DataItemsSyncObject);
-          }
-        }
-        return res;
       }
       set
       {
-        bool theLockWasTaken = false;
-        try
+        lock (m_DataItemsSyncObject)
         {
-          Monitor.Enter(m_DataItemsSyncObject, ref theLockWasTaken);
           _newItems = value;
-        }
-        finally
-        {
-          if (theLockWasTaken)
-          {
-            Monitor.Exit(m_DataItemsSyncObject);
-          }
         }
       }
     }
@@ -297,36 +277,16 @@ namespace BelvaNex
     {
       get
       {
-        bool theLockWasTaken = false;
-        DeliveryItem[] res;
-        try
+        lock (m_DataItemsSyncObject)
         {
-          Monitor.Enter(m_DataItemsSyncObject, ref theLockWasTaken);
-          res = _pickupItems;
+          return _pickupItems;
         }
-        finally
-        {
-          if (theLockWasTaken)
-          {
-            Monitor.Exit(m_DataItemsSyncObject);
-          }
-        }
-        return res;
       }
       set
       {
-        bool theLockWasTaken = false;
-        try
+        lock (m_DataItemsSyncObject)
         {
-          Monitor.Enter(m_DataItemsSyncObject, ref theLockWasTaken);
           _pickupItems = value;
-        }
-        finally
-        {
-          if (theLockWasTaken)
-          {
-            Monitor.Exit(m_DataItemsSyncObject);
-          }
         }
       }
     }
@@ -335,36 +295,16 @@ namespace BelvaNex
     {
       get
       {
-        bool theLockWasTaken = false;
-        DeliveryItem[] res;
-        try
+        lock (m_DataItemsSyncObject)
         {
-          Monitor.Enter(m_DataItemsSyncObject, ref theLockWasTaken);
-          res = _deliveryItems;
+          return _deliveryItems;
         }
-        finally
-        {
-          if (theLockWasTaken)
-          {
-            Monitor.Exit(m_DataItemsSyncObject);
-          }
-        }
-        return res;
       }
       set
       {
-        bool theLockWasTaken = false;
-        try
+        lock (m_DataItemsSyncObject)
         {
-          Monitor.Enter(m_DataItemsSyncObject, ref theLockWasTaken);
           _deliveryItems = value;
-        }
-        finally
-        {
-          if (theLockWasTaken)
-          {
-            Monitor.Exit(m_DataItemsSyncObject);
-          }
         }
       }
     }
@@ -378,22 +318,11 @@ namespace BelvaNex
     {
       get
       {
-        bool theLockWasTaken = false;
-        DeliveryItem[] res;
-        try
+        lock (m_DataItemsSyncObject)
         {
-          Monitor.Enter(m_DataItemsSyncObject, ref theLockWasTaken);
           EnsureCompleteItems();
-          res = _completeItems.ToArray();
+          return _completeItems.ToArray();
         }
-        finally
-        {
-          if (theLockWasTaken)
-          {
-            Monitor.Exit(m_DataItemsSyncObject);
-          }
-        }
-        return res;
       }
     }
 
@@ -409,20 +338,11 @@ namespace BelvaNex
     /// </summary>
     public static void SetupCompleteItems(DeliveryItem[] completeItems)
     {
-      bool theLockWasTaken = false;
-      try
+      lock (m_DataItemsSyncObject)
       {
-        Monitor.Enter(m_DataItemsSyncObject, ref theLockWasTaken);
         EnsureCompleteItems();
         _completeItems.Clear();
         _completeItems.AddRange(completeItems);
-      }
-      finally
-      {
-        if (theLockWasTaken)
-        {
-          Monitor.Exit(m_DataItemsSyncObject);
-        }
       }
     }
 
@@ -440,10 +360,8 @@ namespace BelvaNex
       // objects as the list, so edits to targetItem reach the stored list.
       DeliveryItem[] cmpl = CompleteItems;
 
-      bool theLockWasTaken = false;
-      try
+      lock (m_DataItemsSyncObject)
       {
-        Monitor.Enter(m_DataItemsSyncObject, ref theLockWasTaken);
         var items = cmpl.Where(item => item.DeliveryID == editableDeliveryId);
         var targetItem = items.FirstOrDefault();
         if (targetItem != null)
@@ -470,13 +388,6 @@ namespace BelvaNex
           }
         }
 
-      }
-      finally
-      {
-        if (theLockWasTaken)
-        {
-          Monitor.Exit(m_DataItemsSyncObject);
-        }
       }
     }
     #endregion
